@@ -1,0 +1,30 @@
+using UnityEngine;
+
+public class CapLossStars : MonoBehaviour {
+
+	public float height;
+	public Transform headBone;
+	Transform tf;
+
+	void Awake()
+	{
+		tf = transform;
+	}
+
+	/// <summary>
+	/// Follows the head every frame at a fixed height above it, without becoming a child of the
+	/// bone.
+	/// </summary>
+	void Update()
+	{
+		Vector3 headTransform = headBone.position;
+		tf.position = new Vector3(headTransform.x, headTransform.y + height, headTransform.z);
+	}
+
+	public void Toggle(bool enable)
+	{
+		gameObject.SetActive(enable);
+	}
+
+
+}

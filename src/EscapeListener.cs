@@ -1,0 +1,31 @@
+public class EscapeListener : UnityEngine.MonoBehaviour
+{
+    public static bool created;
+
+    public static event EventExtensions.EventDelegate EscapeEvent;
+
+    public static void Create()
+    {
+        // Skipped on iOS, and the created flag keeps repeat calls from adding a second listener.
+        if (!created && UnityEngine.Application.platform != UnityEngine.RuntimePlatform.IPhonePlayer)
+        {
+            new UnityEngine.GameObject("EscapeListener")
+            {
+                // Parenting under the persistent anchor keeps the listener alive across scene
+                // loads.
+                transform = {
+                    parent = PersistentAnchor.Get()
+                }
+            }.AddComponent<EscapeListener>();
+            created = true;
+        }
+    }
+
+    private void Update()
+    {
+        if (UnityEngine.Input.GetKeyDown(UnityEngine.KeyCode.Escape))
+        {
+            EventExtensions.EventExtensions.Fire(EscapeEvent);
+        }
+    }
+}

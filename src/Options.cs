@@ -1,0 +1,103 @@
+public static class Options
+{
+	private const string musicVolumePrefsKey = "OptionsMusicVol";
+
+	private const string soundVolumePrefsKey = "OptionsSoundVol";
+
+	private const string steeringMethodPrefsKey = "SteeringMethod";
+
+	private static float musicVolume = 0.75f;
+
+	private static float soundVolume = 0.75f;
+
+	private static bool steeringWithGyro;
+
+	public static float MusicVolume
+	{
+		get
+		{
+			return musicVolume;
+		}
+		set
+		{
+			// Setting the same value neither saves nor fires the event.
+			if (musicVolume != value)
+			{
+				musicVolume = value;
+				Save();
+				EventExtensions.EventExtensions.Fire(Options.MusicVolumeChanged);
+			}
+		}
+	}
+
+	public static float SoundVolume
+	{
+		get
+		{
+			return soundVolume;
+		}
+		set
+		{
+			if (soundVolume != value)
+			{
+				soundVolume = value;
+				Save();
+				EventExtensions.EventExtensions.Fire(Options.SoundVolumeChanged);
+			}
+		}
+	}
+
+	public static bool SteeringWithGyro
+	{
+		get
+		{
+			return steeringWithGyro;
+		}
+		set
+		{
+			if (steeringWithGyro != value)
+			{
+				steeringWithGyro = value;
+				// Unlike the volume setters, listeners run before the value is saved.
+				EventExtensions.EventExtensions.Fire(Options.SteeringMethodChangedEvent);
+				Save();
+			}
+		}
+	}
+
+	public static event EventExtensions.EventDelegate SteeringMethodChangedEvent;
+
+	public static event EventExtensions.EventDelegate MusicVolumeChanged;
+
+	public static event EventExtensions.EventDelegate SoundVolumeChanged;
+
+	/// <summary>
+	/// Writes all three settings each time, whichever one changed.
+	/// </summary>
+	public static void Save()
+	{
+		UnityEngine.PlayerPrefs.SetFloat("OptionsMusicVol", musicVolume);
+		UnityEngine.PlayerPrefs.SetFloat("OptionsSoundVol", soundVolume);
+		UnityEngine.PlayerPrefs.SetInt("SteeringMethod", BoolExtensions.ToBit(steeringWithGyro));
+		UnityEngine.PlayerPrefs.Save();
+	}
+
+	public static void Load()
+	{
+		try
+		{
+			// Stored volumes are clamped to 0..1, but the setters accept any value unchecked.
+			musicVolume = UnityEngine.Mathf.Clamp01(UnityEngine.PlayerPrefs.GetFloat("OptionsMusicVol", 0.75f));
+			soundVolume = UnityEngine.Mathf.Clamp01(UnityEngine.PlayerPrefs.GetFloat("OptionsSoundVol", 0.75f));
+			// Gyro steering is restored only if saved as 1 and the device has a gyroscope or
+			// accelerometer.
+			steeringWithGyro = ((UnityEngine.PlayerPrefs.GetInt("SteeringMethod", 0) == 1 && (UnityEngine.SystemInfo.supportsGyroscope || UnityEngine.SystemInfo.supportsAccelerometer)) ? true : false);
+		}
+		catch (System.Exception)
+		{
+			musicVolume = 0.75f;
+			soundVolume = 0.75f;
+			steeringWithGyro = false;
+		}
+	}
+}

@@ -1,0 +1,187 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class ShopHistory : MonoBehaviour
+{
+	public enum ItemID
+	{
+		ExtraLife = 1,
+		LevelUp,
+		UpgradeMagnet = 11,
+		UpgradeTurbo,
+		UpgradeExtraTime,
+		UpgradeDoubleCoins,
+		Outfit = 100
+	}
+
+	private const string savedShopStatusPrefsName = "SavedShopItems";
+
+	private static ShopHistory instance;
+
+	private static bool created = false;
+
+	private static int starsSpent;
+
+	public static bool hasBoughtAnything;
+
+	private bool waitingForResponse;
+
+	public static int StarsSpent
+	{
+		get
+		{
+			return ShopHistory.starsSpent;
+		}
+		set
+		{
+			ShopHistory.starsSpent = value;
+			// Every change is written to prefs at once; Load reads it back under the same key.
+			ShopHistory.Save();
+		}
+	}
+
+	public static void Create()
+	{
+		if (!ShopHistory.created)
+		{
+			new GameObject("ShopHistory")
+			{
+				transform = 
+				{
+					parent = PersistentAnchor.Get()
+				}
+			}.AddComponent<ShopHistory>().Init();
+			ShopHistory.created = true;
+		}
+	}
+
+	private void Init()
+	{
+		ShopHistory.instance = this;
+	}
+
+	private void Start()
+	{
+	}
+
+	/// <summary>
+	/// Only the flag is recorded; the full shop state is read fresh in PackBuysForSending.
+	/// </summary>
+	public static void ItemPurchased(ShopHistory.ItemID id, int num)
+	{
+		ShopHistory.hasBoughtAnything = true;
+	}
+
+	public static void PurchasingFinished()
+	{
+		ShopHistory.instance.FinalizePurchases();
+	}
+
+	private void FinalizePurchases()
+	{
+		TrySending();
+	}
+
+	private string PackBuysForSending()
+	{
+		Dictionary<string, object> dictionary = new Dictionary<string, object>();
+		dictionary.Add("user_id", User.ID);
+		dictionary.Add("installation_id", User.InstallID);
+		Dictionary<string, object> shopItems = new Dictionary<string, object>();
+		// Keys are the ItemID numbers as strings and values are current levels or counts, not
+		// deltas.
+		shopItems.Add(1.ToString(), Powerups.ExtraLives);
+		shopItems.Add(2.ToString(), PlayerInfo.Level);
+		shopItems.Add(11.ToString(), Powerups.MagnetLevel);
+		shopItems.Add(12.ToString(), Powerups.TurboLevel);
+		shopItems.Add(13.ToString(), Powerups.ExtraTimeLevel);
+		shopItems.Add(14.ToString(), Powerups.DoubleCoinsLevel);
+		for (int i = 0; i < PlayerInfo.unlockedOutfits.Length; i++)
+		{
+			// Outfits map to ids from 101 upward: index 0 is "101", index 3 is "104", each sent as
+			// 0 or 1.
+			shopItems.Add((100 + i + 1).ToString(), PlayerInfo.unlockedOutfits[i].ToBit());
+		}
+		Dictionary<string, object> data = new Dictionary<string, object>();
+		data.Add("shop_items", shopItems);
+		data.Add("stars_spent", StarsSpent);
+		dictionary.Add("data", data);
+		return MiniJSON.Json.Serialize(dictionary);
+	}
+
+	private IEnumerator SendBuys()
+	{
+		waitingForResponse = true;
+		string packedBuys = PackBuysForSending();
+		WWWForm sendForm = new WWWForm();
+		sendForm.AddField("json", packedBuys);
+		sendForm.AddField("hash", Hasher.HashWWW(packedBuys));
+		WWW www = new WWW("https://game-server.example/api.php/shop", sendForm);
+		global::MonoBehExtensions.Reinvoke(this, new global::MonoBehExtensions.Task(Timeout), 10f);
+		yield return www;
+		if (www.error == null && !string.IsNullOrEmpty(www.text))
+		{
+			global::MonoBehExtensions.CancelInvoke(this, new global::MonoBehExtensions.Task(Timeout));
+			ParseResponse(www.text);
+		}
+		waitingForResponse = false;
+		yield return null;
+		yield break;
+	}
+
+	private void ParseResponse(string response)
+	{
+		try
+		{
+			ResponseParser.Parse(response);
+			// Stars spent are reset only once the server accepted the report, so failed sends
+			// resend the same total.
+			StarsSpent = 0;
+			hasBoughtAnything = false;
+		}
+		catch (System.Exception)
+		{
+		}
+	}
+
+	private void Timeout()
+	{
+		global::MonoBehExtensions.StopCoroutine(this, new global::MonoBehExtensions.CoroutineTask(SendBuys));
+		waitingForResponse = false;
+	}
+
+	private void TrySending()
+	{
+		if (User.IsRegistered() && ShopHistory.hasBoughtAnything)
+		{
+			if (Device.IsConnected() && !waitingForResponse)
+			{
+				global::MonoBehExtensions.StartCoroutine(this, new global::MonoBehExtensions.CoroutineTask(SendBuys));
+				global::MonoBehExtensions.CancelInvoke(this, new global::MonoBehExtensions.Task(TrySending));
+			}
+			else
+			{
+				// Offline or busy: retry every 30 seconds until the purchase report is accepted.
+				global::MonoBehExtensions.Reinvoke(this, new global::MonoBehExtensions.Task(TrySending), 30f);
+			}
+		}
+	}
+
+	public static void Load()
+	{
+		ShopHistory.starsSpent = PlayerPrefs.GetInt("SavedShopItems", 0);
+	}
+
+	public static void Save()
+	{
+		PlayerPrefs.SetInt("SavedShopItems", ShopHistory.starsSpent);
+	}
+
+	public static void Reset()
+	{
+		ShopHistory.instance.StopAllCoroutines();
+		ShopHistory.instance.CancelInvoke();
+	}
+}

@@ -1,0 +1,131 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class StatsGetter : MonoBehaviour
+{
+	private static StatsGetter instance;
+
+	private static bool created;
+
+	private bool waitingForResponse;
+
+	private static Action<bool> completionAction;
+
+	public static void Create()
+	{
+		if (!StatsGetter.created)
+		{
+			StatsGetter.instance = CreationHelper.SpawnScriptInstance<StatsGetter>();
+			StatsGetter.created = true;
+		}
+	}
+
+	public static void GetStats(Action<bool> completionAction)
+	{
+		// A new call replaces any waiting callback, so only the latest caller is notified.
+		StatsGetter.completionAction = completionAction;
+		StatsGetter.instance.TrySending();
+	}
+
+	private IEnumerator Get()
+	{
+		string packedRequest = CreateRequest();
+		WWWForm sendForm = new WWWForm();
+		sendForm.AddField("json", packedRequest);
+		sendForm.AddField("hash", Hasher.HashWWW(packedRequest));
+		WWW www = new WWW("https://game-server.example/api.php/getTotalDistance", sendForm);
+		// Timeout reports failure to the listener as well as stopping the request.
+		global::MonoBehExtensions.Reinvoke(this, new global::MonoBehExtensions.Task(Timeout), 10f);
+		waitingForResponse = true;
+		yield return www;
+		if (www.error == null && !string.IsNullOrEmpty(www.text))
+		{
+			ParseResponse(www.text);
+			global::MonoBehExtensions.CancelInvoke(this, new global::MonoBehExtensions.Task(Timeout));
+		}
+		else
+		{
+			NotifyListener(false);
+		}
+		waitingForResponse = false;
+		yield return null;
+		yield break;
+	}
+
+	private string CreateRequest()
+	{
+		Dictionary<string, object> dictionary = new Dictionary<string, object>();
+		dictionary.Add("user_id", User.ID);
+		return MiniJSON.Json.Serialize(dictionary);
+	}
+
+	private void Timeout()
+	{
+		global::MonoBehExtensions.StopCoroutine(this, new global::MonoBehExtensions.CoroutineTask(Get));
+		waitingForResponse = false;
+		NotifyListener(false);
+	}
+
+	private void TrySending()
+	{
+		if (Device.IsConnected() && !waitingForResponse)
+		{
+			global::MonoBehExtensions.StartCoroutine(this, new global::MonoBehExtensions.CoroutineTask(Get));
+			global::MonoBehExtensions.CancelInvoke(this, new global::MonoBehExtensions.Task(TrySending));
+		}
+		else
+		{
+			// When offline or a request is already running, the caller gets false at once instead
+			// of a retry.
+			NotifyListener(false);
+		}
+	}
+
+	private void ParseResponse(string response)
+	{
+		try
+		{
+			Dictionary<string, object> body = MiniJSON.Json.Deserialize(response) as Dictionary<string, object>;
+			string json = body["json"] as string;
+			string hash = body["hash"] as string;
+			if (!Hasher.IsHashOf(json, hash))
+			{
+				throw new System.Exception("Malformed data");
+			}
+			Dictionary<string, object> content = MiniJSON.Json.Deserialize(body["json"] as string) as Dictionary<string, object>;
+			int status = System.Convert.ToInt32(content["status"]);
+			// Only status 1 counts as success here, stricter than ResponseParser's status check.
+			if (status == 1)
+			{
+				Dictionary<string, object> data = content["data"] as Dictionary<string, object>;
+				Stats.TotalDistanceByAllPlayers = (data["totalDistance"] as string);
+				if (data.ContainsKey("contestsWon"))
+				{
+					// Stat slot 80 receives the contest win count when the server supplies it.
+					Stats.SetStatValue(80, System.Convert.ToInt32((data["contestsWon"])));
+				}
+			}
+			else
+			{
+				throw new System.Exception(content["message"] as string);
+			}
+			NotifyListener(true);
+		}
+		catch (System.Exception)
+		{
+			NotifyListener(false);
+		}
+	}
+
+	private void NotifyListener(bool completedSuccessfully)
+	{
+		if (StatsGetter.completionAction != null)
+		{
+			StatsGetter.completionAction(completedSuccessfully);
+			// The callback is cleared after one call so a late timeout cannot fire it twice.
+			StatsGetter.completionAction = null;
+		}
+	}
+}

@@ -1,0 +1,231 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class SurveyManager : MonoBehaviour
+{
+	private static SurveyManager instance;
+
+	private static bool hasCompletedSurvey;
+
+	private static bool hasReceivedRewardForSurvey;
+
+	private static bool created;
+
+	private bool waitingForResponse;
+
+	private static Action<bool> completionAction;
+
+	private SurveyRewardReporter rewardReporter;
+
+	public static event global::EventExtensions.EventDelegate RewardReceivedEvent;
+
+	public static void Create()
+	{
+		if (!SurveyManager.created)
+		{
+			SurveyManager.instance = CreationHelper.SpawnScriptInstance<SurveyManager>();
+			SurveyManager.instance.CreateRewardReporter();
+			SurveyManager.instance.Load();
+			SurveyManager.created = true;
+		}
+	}
+
+	private void Start()
+	{
+		// A survey filled in earlier but not yet rewarded is checked again at startup.
+		if (!SurveyManager.hasReceivedRewardForSurvey && SurveyManager.hasCompletedSurvey)
+		{
+			SurveyManager.CheckForRewards();
+		}
+	}
+
+	public static void OpenSurveyURL()
+	{
+		Application.OpenURL("https://game-server.example/index/recform?user_id=" + User.ID);
+		// Completion is recorded when the form is opened, before anything is submitted; the
+		// server's recform_sent replaces it in ParseResponse.
+		SurveyManager.hasCompletedSurvey = true;
+		SurveyManager.instance.Save();
+	}
+
+	public static void CheckForRewards()
+	{
+		SurveyManager.instance.TrySending();
+	}
+
+	public static bool ShouldShowButton()
+	{
+		return !SurveyManager.hasReceivedRewardForSurvey;
+	}
+
+	private void CreateRewardReporter()
+	{
+		this.rewardReporter = CreationHelper.SpawnScriptInstance<SurveyRewardReporter>(base.transform);
+	}
+
+	private IEnumerator Get()
+	{
+		string packedRequest = CreateRequest();
+		WWWForm sendForm = new WWWForm();
+		sendForm.AddField("json", packedRequest);
+		sendForm.AddField("hash", Hasher.HashWWW(packedRequest));
+		WWW www = new WWW("https://game-server.example/api.php/getUserData", sendForm);
+		global::MonoBehExtensions.Reinvoke(this, new global::MonoBehExtensions.Task(Timeout), 10f);
+		waitingForResponse = true;
+		yield return www;
+		if (www.error == null && !string.IsNullOrEmpty(www.text))
+		{
+			ParseResponse(www.text);
+			global::MonoBehExtensions.CancelInvoke(this, new global::MonoBehExtensions.Task(Timeout));
+		}
+		waitingForResponse = false;
+		yield return null;
+		yield break;
+	}
+
+	private string CreateRequest()
+	{
+		Dictionary<string, object> dictionary = new Dictionary<string, object>();
+		dictionary.Add("user_id", User.ID);
+		return MiniJSON.Json.Serialize(dictionary);
+	}
+
+	private void Timeout()
+	{
+		global::MonoBehExtensions.StopCoroutine(this, new global::MonoBehExtensions.CoroutineTask(Get));
+		waitingForResponse = false;
+	}
+
+	private void TrySending()
+	{
+		if (Device.IsConnected() && !waitingForResponse)
+		{
+			global::MonoBehExtensions.StartCoroutine(this, new global::MonoBehExtensions.CoroutineTask(Get));
+			global::MonoBehExtensions.CancelInvoke(this, new global::MonoBehExtensions.Task(TrySending));
+		}
+	}
+
+	private void ParseResponse(string response)
+	{
+		try
+		{
+			Dictionary<string, object> body = MiniJSON.Json.Deserialize(response) as Dictionary<string, object>;
+			string json = body["json"] as string;
+			string hash = body["hash"] as string;
+			if (!Hasher.IsHashOf(json, hash))
+			{
+				throw new System.Exception("Malformed data");
+			}
+			Dictionary<string, object> content = MiniJSON.Json.Deserialize(body["json"] as string) as Dictionary<string, object>;
+			int status = System.Convert.ToInt32(content["status"]);
+			if (status == 1)
+			{
+				Dictionary<string, object> data = content["data"] as Dictionary<string, object>;
+				if (data.ContainsKey("recform_sent"))
+				{
+					// These fields arrive as numeric strings; any value above 0 counts as true.
+					int sent = int.Parse(data["recform_sent"] as string);
+					SurveyManager.hasCompletedSurvey = (sent > 0);
+				}
+				if (data.ContainsKey("recform_awarded"))
+				{
+					int awarded = int.Parse(data["recform_awarded"] as string);
+					SurveyManager.hasReceivedRewardForSurvey = (awarded > 0);
+				}
+				this.CheckForAction();
+			}
+			else
+			{
+				throw new System.Exception(content["message"] as string);
+			}
+		}
+		catch (System.Exception)
+		{
+		}
+	}
+
+	private void CheckForAction()
+	{
+		// Completed but not awarded: the award is reported to the server first, and coins are
+		// granted only once it confirms.
+		if (SurveyManager.hasCompletedSurvey && !SurveyManager.hasReceivedRewardForSurvey)
+		{
+			this.rewardReporter.ReportReward(new Action<bool>(this.RewardReported));
+		}
+		else if (SurveyManager.hasCompletedSurvey && SurveyManager.hasReceivedRewardForSurvey)
+		{
+			// Completed and already awarded by the server grants the reward here too, with no
+			// guard against a reward already given in this session.
+			this.GiveReward();
+		}
+	}
+
+	private void RewardReported(bool reportedSuccessfully)
+	{
+		if (reportedSuccessfully)
+		{
+			this.GiveReward();
+		}
+	}
+
+	public void Save()
+	{
+		SecurePrefs.SetString("SurveyStatus", SurveyManager.hasCompletedSurvey.ToBitString() + SurveyManager.hasReceivedRewardForSurvey.ToBitString());
+		PlayerPrefs.Save();
+	}
+
+	public void Load()
+	{
+		// A missing entry defaults to "00", neither completed nor rewarded.
+		string status = SecurePrefs.GetString("SurveyStatus", "00");
+		try
+		{
+			if (status.Length == 2)
+			{
+				SurveyManager.hasCompletedSurvey = (status[0] == '1');
+				SurveyManager.hasReceivedRewardForSurvey = (status[1] == '1');
+			}
+			else
+			{
+				// A stored value of the wrong length is treated as already rewarded, so the reward
+				// cannot be claimed from a damaged entry.
+				SurveyManager.hasReceivedRewardForSurvey = true;
+				SurveyManager.hasCompletedSurvey = true;
+			}
+		}
+		catch (System.Exception)
+		{
+		}
+	}
+
+	private void GiveReward()
+	{
+		// The flag is set before the coins are added so later checks skip this reward.
+		SurveyManager.hasReceivedRewardForSurvey = true;
+		PlayerInfo.Coins += 1000;
+		global::EventExtensions.EventExtensions.Fire(SurveyManager.RewardReceivedEvent);
+		this.CreateRewardPopup();
+		this.Save();
+	}
+
+	private void CreateRewardPopup()
+	{
+		Popup.Create(new PopupData(-1, PopupData.Type.Small, PopupManager.MenuLocation.Main, "Dziękujemy za twoją opinię!", "\n\nDostajesz 1000 gwiazdek!", string.Empty, 0));
+		Vector3 localPosition = Popup.instance.transform.localPosition;
+		// z is moved to 3 after creation to change the popup's depth.
+		localPosition.z = 3f;
+		Popup.instance.transform.localPosition = localPosition;
+	}
+
+	private void OnApplicationPause(bool pauseStatus)
+	{
+		// On resume from pause, the reward is checked again, since the survey is filled in outside
+		// the app.
+		if (!pauseStatus && !SurveyManager.hasReceivedRewardForSurvey && SurveyManager.hasCompletedSurvey)
+		{
+			SurveyManager.CheckForRewards();
+		}
+	}
+}
