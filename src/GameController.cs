@@ -597,7 +597,7 @@ public class GameController : MonoBehaviour, IHardwareBackable
 		// Remembered so Continue restores minigame touch input the way it was at the crash.
 		wasMinigameTouchActiveWhenPaused = minigameTouchControl.IsActive();
 		minigameTouchControl.Toggle(false);
-		this.CancelInvoke(StartCheckingForRecord);
+		this.CancelInvoke(CheckForRecord);
 
 		ErrorOverlay.suppressErrors = false;
 	}

@@ -1,4 +1,5 @@
 using UnityEngine;
+using EventExtensions;
 using System.Collections;
 
 public class MinigameTextSet : PoolItem{

@@ -1,4 +1,5 @@
 using UnityEngine;
+using EventExtensions;
 
 public class Obstacle : PoolItem{
 	public bool canJumpOver;

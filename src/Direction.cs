@@ -1,0 +1,7 @@
+public enum Direction
+{
+	Forward,
+	Backward,
+	Left,
+	Right
+}
