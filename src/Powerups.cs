@@ -235,3 +235,120 @@ public class LifePowerupItem : PowerupItem
 		RefreshNumber();
 	}
 }
+
+/// <summary>
+/// Owned power-up levels and extra lives, kept in prefs; every change is saved at once.
+/// </summary>
+public static class Powerups
+{
+	const string prefsKey = "Powerups";
+
+	static int turboLevel;
+	static int magnetLevel;
+	static int extraTimeLevel;
+	static int doubleCoinsLevel;
+	static int extraLives;
+
+	public static int TurboLevel
+	{
+		get
+		{
+			return turboLevel;
+		}
+		set
+		{
+			turboLevel = value;
+			Save();
+		}
+	}
+
+	public static int MagnetLevel
+	{
+		get
+		{
+			return magnetLevel;
+		}
+		set
+		{
+			magnetLevel = value;
+			Save();
+		}
+	}
+
+	public static int ExtraTimeLevel
+	{
+		get
+		{
+			return extraTimeLevel;
+		}
+		set
+		{
+			extraTimeLevel = value;
+			Save();
+		}
+	}
+
+	public static int DoubleCoinsLevel
+	{
+		get
+		{
+			return doubleCoinsLevel;
+		}
+		set
+		{
+			doubleCoinsLevel = value;
+			Save();
+		}
+	}
+
+	public static int ExtraLives
+	{
+		get
+		{
+			return extraLives;
+		}
+		set
+		{
+			extraLives = value;
+			Save();
+		}
+	}
+
+	/// <summary>
+	/// Stored as one '.'-joined string in the order turbo, magnet, extra time, double coins, lives.
+	/// </summary>
+	static void Save()
+	{
+		SecurePrefs.SetString(prefsKey, string.Join(".", new string[]
+		{
+			turboLevel.ToString(),
+			magnetLevel.ToString(),
+			extraTimeLevel.ToString(),
+			doubleCoinsLevel.ToString(),
+			extraLives.ToString()
+		}));
+		PlayerPrefs.Save();
+	}
+
+	public static void Load()
+	{
+		// A missing, tampered or damaged entry leaves nothing owned.
+		try
+		{
+			string[] parts = SecurePrefs.GetString(prefsKey, "0.0.0.0.0").Split('.');
+			turboLevel = int.Parse(parts[0]);
+			magnetLevel = int.Parse(parts[1]);
+			extraTimeLevel = int.Parse(parts[2]);
+			doubleCoinsLevel = int.Parse(parts[3]);
+			extraLives = int.Parse(parts[4]);
+		}
+		catch (System.Exception)
+		{
+			turboLevel = 0;
+			magnetLevel = 0;
+			extraTimeLevel = 0;
+			doubleCoinsLevel = 0;
+			extraLives = 0;
+		}
+	}
+}
