@@ -27,9 +27,7 @@ public class RoadSegmentManager : MonoBehaviour
     {
         RoadSegment specialStraight = null;
 
-        // The loop runs up to and including Size, so when no item matches it peeks one index past
-        // the last item.
-        for(int i = 0; i <= specialPool.Size; i++)
+        for(int i = 0; i < specialPool.Size; i++)
         {
             // PeekItem is used to check the type before GetItem takes the item; the method returns
             // null if nothing matches before the loop ends.
@@ -52,7 +50,7 @@ public class RoadSegmentManager : MonoBehaviour
     {
         RoadSegment finalTurn = null;
 
-        for(int i = 0; i <= finalTurnPool.Size; i++)
+        for(int i = 0; i < finalTurnPool.Size; i++)
         {
             if(finalTurnPool.PeekItem<RoadSegment>(i).type == type)
             {
