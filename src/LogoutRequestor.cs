@@ -1,0 +1,121 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using EventExtensions;
+
+/// <summary>
+/// Logs the player out: the game server frees the account's install, then the account is
+/// forgotten here.
+/// </summary>
+public class LogoutRequestor : MonoBehaviour
+{
+	private static LogoutRequestor instance;
+
+	private bool waitingForResponse;
+
+	public static event EventDelegate LogoutSuccessfulEvent;
+
+	public static void Logout()
+	{
+		if (instance == null)
+		{
+			instance = CreationHelper.SpawnScriptInstance<LogoutRequestor>();
+		}
+		instance.TrySending();
+	}
+
+	/// <summary>
+	/// The local part of a logout, also used when the server says this install lost the account.
+	/// </summary>
+	public static void LogoutSucceeded()
+	{
+		User.LogOut();
+		RunHistory.Reset();
+		ShopHistory.Reset();
+		LogoutSuccessfulEvent.Fire();
+	}
+
+	private void TrySending()
+	{
+		if (!Device.IsConnected())
+		{
+			ErrorOverlay.ShowNoNet();
+		}
+		else if (!waitingForResponse)
+		{
+			LoadingOverlay.Toggle(true);
+			global::MonoBehExtensions.StartCoroutine(this, new global::MonoBehExtensions.CoroutineTask(Send));
+		}
+	}
+
+	private string CreateRequest()
+	{
+		Dictionary<string, object> dictionary = new Dictionary<string, object>();
+		dictionary.Add("user_id", User.ID);
+		dictionary.Add("installation_id", User.InstallID);
+		return MiniJSON.Json.Serialize(dictionary);
+	}
+
+	private IEnumerator Send()
+	{
+		string packedRequest = CreateRequest();
+		WWWForm sendForm = new WWWForm();
+		sendForm.AddField("json", packedRequest);
+		sendForm.AddField("hash", Hasher.HashWWW(packedRequest));
+		WWW www = new WWW("https://game-server.example/api.php/logout", sendForm);
+		global::MonoBehExtensions.Reinvoke(this, new global::MonoBehExtensions.Task(Timeout), 10f);
+		waitingForResponse = true;
+		yield return www;
+		global::MonoBehExtensions.CancelInvoke(this, new global::MonoBehExtensions.Task(Timeout));
+		waitingForResponse = false;
+		LoadingOverlay.Toggle(false);
+		if (www.error == null && !string.IsNullOrEmpty(www.text) && IsLoggedOut(www.text))
+		{
+			LogoutSucceeded();
+		}
+		else
+		{
+			ErrorOverlay.Show("WYSTĄPIŁ BŁĄD.\nSPRÓBUJ PÓŹNIEJ");
+		}
+		yield break;
+	}
+
+	private bool IsLoggedOut(string response)
+	{
+		try
+		{
+			ResponseParser.Parse(response);
+			return true;
+		}
+		catch (System.Exception)
+		{
+		}
+		// An install that had already lost the account is logged out as well.
+		try
+		{
+			Dictionary<string, object> body = MiniJSON.Json.Deserialize(response) as Dictionary<string, object>;
+			string json = body["json"] as string;
+			string hash = body["hash"] as string;
+			if (!Hasher.IsHashOf(json, hash))
+			{
+				return false;
+			}
+			Dictionary<string, object> content = MiniJSON.Json.Deserialize(json) as Dictionary<string, object>;
+			Dictionary<string, object> data = content["data"] as Dictionary<string, object>;
+			return data.ContainsKey("install_id_correct") && System.Convert.ToInt32(data["install_id_correct"]) == 0;
+		}
+		catch (System.Exception)
+		{
+			return false;
+		}
+	}
+
+	private void Timeout()
+	{
+		global::MonoBehExtensions.StopCoroutine(this, new global::MonoBehExtensions.CoroutineTask(Send));
+		waitingForResponse = false;
+		LoadingOverlay.Toggle(false);
+		ErrorOverlay.Show("WYSTĄPIŁ BŁĄD.\nSPRÓBUJ PÓŹNIEJ");
+	}
+}
