@@ -48,7 +48,7 @@ public class iTween : MonoBehaviour
 	bool isLocal;
 	bool ignoreTimeScale;
 	bool paused;
-	bool started;
+	bool began;
 	float lastRealTime;
 
 	Transform tf;
@@ -177,7 +177,7 @@ public class iTween : MonoBehaviour
 		if (elapsed < 0f)
 			return;
 
-		if (!started)
+		if (!began)
 			Begin();
 
 		bool finished = elapsed >= duration;
@@ -206,7 +206,7 @@ public class iTween : MonoBehaviour
 
 	void Begin ()
 	{
-		started = true;
+		began = true;
 		tf = transform;
 
 		switch (kind)
