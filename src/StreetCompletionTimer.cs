@@ -4,40 +4,16 @@ using UnityEngine;
 /// Ends the run through GameController.StreetTimeout when a street is not finished within timeLimit
 /// seconds of game time.
 /// </summary>
-public class StreetCompletionTimer : MonoBehaviour
+public class StreetCompletionTimer : GameTimer
 {
 	public float timeLimit = 20f;
 
-	GameController control;
 	float timeLeft;
-	bool paused;
-
-	public void Init(GameController control)
-	{
-		this.control = control;
-		enabled = false;
-	}
 
 	public void Restart()
 	{
 		timeLeft = timeLimit;
-		paused = false;
-		enabled = true;
-	}
-
-	public void Stop()
-	{
-		enabled = false;
-	}
-
-	public void Pause()
-	{
-		paused = true;
-	}
-
-	public void Unpause()
-	{
-		paused = false;
+		Begin();
 	}
 
 	void Update()
