@@ -170,3 +170,50 @@ public class SceneRulesTests
 		Assert.Null(manager.GetSpecialStraight(RoadSegment.Type.Balloon));
 	}
 }
+
+public class AccountTests
+{
+	[Fact]
+	public void FacebookAccountInUseOnAnotherInstallIsTakenOverOnlyAfterConfirmation()
+	{
+		GameServer.Server server = new GameServer.Server();
+		Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Start());
+		Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", null);
+		Host.Clear();
+		User.Load();
+		NickRegistration registration = new GameObject("registration").AddComponent<NickRegistration>();
+		int confirmations = 0;
+		EventExtensions.EventDelegate confirm = () => confirmations++;
+		EventExtensions.EventDelegate<bool> changed = success => registration.AcceptPendingData();
+		NickRegistration.ConfirmationRequiredEvent += confirm;
+		InstallIDChanger.RequestCompletedEvent += changed;
+		try
+		{
+			registration.RegisterNick("Ala");
+			Host.Frame(0.1f);
+			string id = User.ID;
+			string firstInstall = User.InstallID;
+			FacebookUniversal.Login(loggedIn => registration.RegisterFB(FacebookUniversal.GetEmail(), FacebookUniversal.GetAccessToken()));
+			Host.Frame(0.1f);
+			Assert.True(User.HasFB());
+			Assert.Equal(id, User.ID);
+
+			User.LogOut();
+			registration.RegisterFB(FacebookUniversal.GetEmail(), FacebookUniversal.GetAccessToken());
+			Host.Frame(0.1f);
+			Assert.Equal(1, confirmations);
+			Assert.False(User.IsRegistered());
+
+			InstallIDChanger.Send(registration.pendingRegData.id, registration.pendingInstallID);
+			Host.Frame(0.1f);
+			Assert.Equal(id, User.ID);
+			Assert.NotEqual(firstInstall, User.InstallID);
+		}
+		finally
+		{
+			NickRegistration.ConfirmationRequiredEvent -= confirm;
+			InstallIDChanger.RequestCompletedEvent -= changed;
+			server.Stop();
+		}
+	}
+}
