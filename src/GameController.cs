@@ -1232,6 +1232,10 @@ public class GameController : MonoBehaviour, IHardwareBackable
 		ui.TogglePauseButton(true);
 		canBePaused = true;
 		cap.canSpecialJump = true;
+		steeringWithGyro = Options.SteeringWithGyro;
+		if (steeringWithGyro) {
+			gyroControl.StartGyro();
+		}
 		town.DestroyTutorialObjects();
 		this.Invoke(SpawnTutorialGo, 0.8f);
 		//switch back swipe listeners

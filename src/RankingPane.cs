@@ -273,6 +273,6 @@ public class RankingPane : MonoBehaviour, IHardwareBackable
 
     public void HardwareBackAction()
     {
-        Hide();
+        UIControl.instance.HideRankingsAction();
     }
 }

@@ -85,6 +85,6 @@ public class ShopPane : MonoBehaviour, IHardwareBackable
 
 
 	public void HardwareBackAction(){
-		Toggle(false);
+		UIControl.instance.HideShopAction();
 	}
 }

@@ -74,7 +74,7 @@ public class StatsPane : MonoBehaviour, IHardwareBackable{
 	
 	
 	public void HardwareBackAction(){
-		Toggle(false);
+		UIControl.instance.HideStatsAction();
 	}
 	
 	

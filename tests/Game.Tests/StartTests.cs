@@ -38,7 +38,7 @@ public class StartTests
 	}
 
 	[Fact]
-	public void NewPlayerRegistersANickAndTheNextStartOpensTheMainMenu()
+	public void NewPlayerRegistersANickAndTheNextStartOpensTheMainMenuWhereBackWorks()
 	{
 		string prefs = Path.Combine(Path.GetTempPath(), "start-" + Guid.NewGuid().ToString("N") + ".prefs");
 		try
@@ -47,11 +47,12 @@ public class StartTests
 			Assert.Contains("\n  RegisterPane", Screens(first)[0]);
 			Assert.Contains("event: registered as user", first);
 
-			string[] second = Screens(Start(prefs, "show\nback\nshow\nquit\n"));
+			string[] second = Screens(Start(prefs, "show\npress UI ShowShopAction\nback\nshow\nback\nshow\nquit\n"));
 			Assert.Contains("\n  MainMenu", second[0]);
 			Assert.DoesNotContain("RegisterPane", second[0]);
 			Assert.DoesNotContain("ClosePopup", second[0]);
-			Assert.Contains("\n  ClosePopup", second[1]);
+			Assert.Contains("UI PlayAction", second[1]);
+			Assert.Contains("\n  ClosePopup", second[2]);
 		}
 		finally
 		{
