@@ -81,17 +81,11 @@ public class LogoutRequestor : MonoBehaviour
 		yield break;
 	}
 
+	/// <summary>
+	/// An accepted logout, or an install that had already lost the account, logs out here too.
+	/// </summary>
 	private bool IsLoggedOut(string response)
 	{
-		try
-		{
-			ResponseParser.Parse(response);
-			return true;
-		}
-		catch (System.Exception)
-		{
-		}
-		// An install that had already lost the account is logged out as well.
 		try
 		{
 			Dictionary<string, object> body = MiniJSON.Json.Deserialize(response) as Dictionary<string, object>;
@@ -102,8 +96,12 @@ public class LogoutRequestor : MonoBehaviour
 				return false;
 			}
 			Dictionary<string, object> content = MiniJSON.Json.Deserialize(json) as Dictionary<string, object>;
+			if (System.Convert.ToInt32(content["status"]) != 0)
+			{
+				return true;
+			}
 			Dictionary<string, object> data = content["data"] as Dictionary<string, object>;
-			return data.ContainsKey("install_id_correct") && System.Convert.ToInt32(data["install_id_correct"]) == 0;
+			return data != null && data.ContainsKey("install_id_correct") && System.Convert.ToInt32(data["install_id_correct"]) == 0;
 		}
 		catch (System.Exception)
 		{
