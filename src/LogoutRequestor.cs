@@ -33,6 +33,7 @@ public class LogoutRequestor : MonoBehaviour
 		User.LogOut();
 		RunHistory.Reset();
 		ShopHistory.Reset();
+		FBProblemPopup.Toggle(false);
 		LogoutSuccessfulEvent.Fire();
 	}
 

@@ -35,7 +35,7 @@ public class TownBuilder : MonoBehaviour
 		{
 			if(type == RoadSegment.Type.Normal)
 			{
-				anchor = AddStraight(anchor);
+				anchor = PlayerInfo.tutorialCompleted ? AddStraight(anchor) : AddSegment(segmentManager.GetStraight(), anchor);
 			}
 			else
 			{
