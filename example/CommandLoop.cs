@@ -206,18 +206,16 @@ namespace Example
 		}
 
 		/// <summary>
-		/// What a scene button does: SendMessage of its action to the object.
+		/// What a scene button does: SendMessage of its action to the object, only for a button that
+		/// show lists now, as a finger reaches only those.
 		/// </summary>
 		void Press(string name, string action)
 		{
-			GameObject target = GameObject.Find(name);
+			List<GameObject> shown = Shown();
+			GameObject target = shown.Where(s => s != null && s.activeInHierarchy).SelectMany(s => Buttons(s, shown)).Where(b => b.receiver.name == name && b.action == action).Select(b => b.receiver).FirstOrDefault();
 			if (target == null)
 			{
-				output.WriteLine("press: no object named " + name + " on screen");
-			}
-			else if (!HasMethod(target, action))
-			{
-				output.WriteLine("press: " + name + " has no " + action);
+				output.WriteLine("press: no " + name + " " + action + " on screen");
 			}
 			else
 			{
@@ -249,17 +247,13 @@ namespace Example
 		void Show()
 		{
 			output.WriteLine("screen at " + Clock() + ":");
-			List<GameObject> shown = new List<GameObject>(scene.screens);
-			if (Popup.instance != null)
-			{
-				shown.Add(Popup.instance.gameObject);
-			}
+			List<GameObject> shown = Shown();
 			foreach (GameObject screen in shown)
 			{
 				if (screen != null && screen.activeInHierarchy)
 				{
 					output.WriteLine("  " + screen.name + Texts(screen, shown));
-					string buttons = Buttons(screen, shown);
+					string buttons = string.Join(", ", Buttons(screen, shown).Select(b => b.receiver.name + " " + b.action + " @" + b.at).Distinct());
 					if (buttons.Length > 0)
 					{
 						output.WriteLine("    press: " + buttons);
@@ -277,6 +271,19 @@ namespace Example
 				output.WriteLine("  road ahead:" + Ahead());
 			}
 			output.WriteLine("  coins " + PlayerInfo.Coins + " | run coins " + scene.control.CoinsCollected + " | distance " + scene.control.DistanceTravelled + " | level " + PlayerInfo.Level + " | lives " + Powerups.ExtraLives);
+		}
+
+		/// <summary>
+		/// The listed screens and the open popup.
+		/// </summary>
+		List<GameObject> Shown()
+		{
+			List<GameObject> shown = new List<GameObject>(scene.screens);
+			if (Popup.instance != null)
+			{
+				shown.Add(Popup.instance.gameObject);
+			}
+			return shown;
 		}
 
 		/// <summary>
@@ -363,36 +370,36 @@ namespace Example
 		}
 
 		/// <summary>
-		/// Each active button as `object Action` (the object that receives the action, found upwards
-		/// as the touch control does), each touch area as `object OnTouchUp`, with the pixel where a
-		/// finger meets it.
+		/// Each active button as the object that receives its action (found upwards as the touch
+		/// control does) and the action, each touch area as its object and OnTouchUp, with the pixel
+		/// where a finger meets it.
 		/// </summary>
-		string Buttons(GameObject screen, List<GameObject> screens)
+		List<(GameObject receiver, string action, string at)> Buttons(GameObject screen, List<GameObject> screens)
 		{
-			List<string> found = new List<string>();
+			List<(GameObject receiver, string action, string at)> found = new List<(GameObject receiver, string action, string at)>();
 			foreach (Collider collider in screen.GetComponentsInChildren<Collider>(false))
 			{
 				if (!collider.enabled || ScreenOf(collider.transform, screens) != screen || !OnScreen(collider.bounds.center))
 				{
 					continue;
 				}
-				string at = " @" + Pixel(ScreenPoint(collider.bounds.center));
+				string at = Pixel(ScreenPoint(collider.bounds.center));
 				Touchable touchable = TouchableOf(collider.transform);
 				if (touchable != null)
 				{
-					found.Add(touchable.name + " OnTouchUp" + at);
+					found.Add((touchable.gameObject, "OnTouchUp", at));
 					continue;
 				}
 				for (Transform t = collider.transform; t != null; t = t.parent)
 				{
 					if (HasMethod(t.gameObject, collider.name))
 					{
-						found.Add(t.name + " " + collider.name + at);
+						found.Add((t.gameObject, collider.name, at));
 						break;
 					}
 				}
 			}
-			return string.Join(", ", found.Distinct());
+			return found;
 		}
 
 		static Touchable TouchableOf(Transform t)
