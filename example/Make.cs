@@ -96,7 +96,7 @@ namespace Example
 
 		public static AudioSource Sound(string name, Object parent)
 		{
-			AudioSource source = Obj(name, parent).AddComponent<AudioSource>();
+			AudioSource source = Obj(name + "Sound", parent).AddComponent<AudioSource>();
 			source.clip = new AudioClip { name = name };
 			return source;
 		}

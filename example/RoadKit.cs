@@ -269,7 +269,7 @@ namespace Example
 				lane.number = i;
 				set.colliders[i] = lane;
 				Make.Box(lane.gameObject, 8f, TriggerHeight, 1f, true, TriggerHeight / 2f);
-				set.wordDisplays[i] = Make.Text("Word" + i, set, "", x, 6f);
+				set.wordDisplays[i] = Make.Text("WordText" + i, set, "", x, 6f);
 				set.obstacles[i] = Make.Obj("Block" + i, set, x, 0f, 2f);
 				Make.Look(set.obstacles[i], "Block");
 			}
