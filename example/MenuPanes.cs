@@ -245,10 +245,10 @@ namespace Example
 			outfits.manager = items;
 			outfits.capShadow = capShadow;
 			outfits.nameDisplay = new TextMesh[] { Make.Text("Name0", outfits, "", 0f, 0.4f), Make.Text("Name1", outfits, "", 0f, 0.4f) };
-			outfits.priceDisplay = new TextMesh[] { Make.Text("Price0", outfits, "", 0f, -0.3f), Make.Text("Price1", outfits, "", 0f, -0.3f) };
 			outfits.nameUnderlayMat = Make.Look(Make.Obj("NameUnderlay", outfits, 0f, 0.4f, 0.01f), "NameUnderlay").sharedMaterial;
 			outfits.button = Make.Button("ClickedAction", outfits, 0f, -0.5f);
 			outfits.buyButton = Make.Text("Buy", outfits.button, "KUP").gameObject;
+			outfits.priceDisplay = new TextMesh[] { Make.Text("Price0", outfits.buyButton, "", 0f, 0.2f), Make.Text("Price1", outfits.buyButton, "", 0f, 0.2f) };
 			outfits.useButton = Make.Text("Use", outfits.button, "UŻYJ").gameObject;
 			Make.Button("SwitchLeft", outfits, -0.5f, 0f, 0.15f, 0.3f);
 			Make.Button("SwitchRight", outfits, 0.5f, 0f, 0.15f, 0.3f);
