@@ -118,7 +118,7 @@ namespace Example
 			Make.Button("ErrorConfirmed", pane.error, 0f, -0.15f);
 			pane.error.SetActive(false);
 
-			pane.regWithLogoutPopup = Make.Obj("RegWithLogoutPopup", pane, 0f, 0f, -0.3f);
+			pane.regWithLogoutPopup = Make.Obj("RegWithLogoutPopup", pane, 0f, 0f, -1.1f);
 			Make.Text("Question", pane.regWithLogoutPopup, "TO KONTO JEST UŻYWANE NA INNYM URZĄDZENIU", 0f, 0.2f);
 			Make.Button("ConfirmRegWithLogoutAction", pane.regWithLogoutPopup, -0.2f, -0.1f, 0.3f);
 			Make.Button("CancelRegWithLogoutAction", pane.regWithLogoutPopup, 0.2f, -0.1f, 0.3f);
