@@ -341,7 +341,7 @@ namespace Example
 			{
 				for (int tier = 1; tier <= tiers[type]; tier++)
 				{
-					AchievItem item = Make.Add<AchievItem>("Achiev" + type + "_" + tier, pane.achievPage, 0f, 0.4f - 0.12f * row++);
+					AchievItem item = Make.Add<AchievItem>("Achiev" + type + "_" + tier, pane.achievPage, 0f, 0.56f - 0.088f * row++);
 					item.achievType = (Achievements.Type)type;
 					item.achievTier = tier;
 					item.shareID = 100 + 10 * type + tier;
