@@ -30,7 +30,7 @@ namespace Example
 			builder.segmentManager.specialPool = NewPool("SpecialPool", pools, NewHole(road), Make.Prefab(Piece("Balloon", RoadSegment.Type.Balloon, road)));
 			builder.segmentManager.midTurnPool = NewPool("MidTurnPool", pools, NewTurn("Crossing", true, true, true, road), NewTurn("MidTurnLeft", true, true, false, road), NewTurn("MidTurnRight", true, false, true, road));
 			builder.segmentManager.finalTurnPool = NewPool("FinalTurnPool", pools, NewTurn("TJunction", false, true, true, road), NewTurn("CornerLeft", false, true, false, road), NewTurn("CornerRight", false, false, true, road));
-			builder.buildingPool = NewPool("BuildingPool", pools, Building("HouseA"), Building("HouseB"));
+			builder.buildingPool = NewPool("BuildingPool", pools, Building("HouseA"), Building("HouseB"), NewGodray());
 			builder.itemSpawner = Spawner(pools);
 			return town;
 		}
@@ -138,11 +138,27 @@ namespace Example
 			return Make.Prefab(turn.gameObject);
 		}
 
+		/// <summary>
+		/// A house with an aerial on its roof, a prop that low quality hides.
+		/// </summary>
 		static GameObject Building(string name)
 		{
 			PoolItem building = Prefab<PoolItem>(name);
 			Make.Look(building.gameObject, name);
+			Prop aerial = Make.Add<Prop>("Aerial", building, 0f, 15f, 0f);
+			aerial.isExpensive = true;
+			Make.Look(aerial.gameObject, "Aerial");
 			return Make.Prefab(building.gameObject);
+		}
+
+		/// <summary>
+		/// Sun rays between the houses, in a building slot; low quality hides them.
+		/// </summary>
+		static GameObject NewGodray()
+		{
+			Godray rays = Prefab<Godray>("Godray");
+			Make.Look(rays.gameObject, "Godray");
+			return Make.Prefab(rays.gameObject);
 		}
 
 		static RoadItemSpawner Spawner(GameObject pools)
