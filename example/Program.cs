@@ -10,15 +10,20 @@ namespace Example
 	{
 		public static int Main(string[] args)
 		{
-			GameServer.Server server = new GameServer.Server();
-			string url = server.Start();
-			Environment.SetEnvironmentVariable("GAME_SERVER_URL", url);
-			// Progress is kept in a file, so a second start goes on from the first one.
+			// Progress and the server's state are kept in files, so a second start goes on from the first one.
 			if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("PLAYERPREFS_PATH")))
 			{
 				Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", Path.GetFullPath("game.prefs"));
 			}
-			Console.WriteLine("game server stand-in at " + url + ", prefs in " + Environment.GetEnvironmentVariable("PLAYERPREFS_PATH"));
+			string prefs = Environment.GetEnvironmentVariable("PLAYERPREFS_PATH");
+			if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_SERVER_DATA")))
+			{
+				Environment.SetEnvironmentVariable("GAME_SERVER_DATA", Path.Combine(Path.GetDirectoryName(Path.GetFullPath(prefs)), "game-server.json"));
+			}
+			GameServer.Server server = new GameServer.Server();
+			string url = server.Start();
+			Environment.SetEnvironmentVariable("GAME_SERVER_URL", url);
+			Console.WriteLine("game server stand-in at " + url + ", its state in " + Environment.GetEnvironmentVariable("GAME_SERVER_DATA") + ", prefs in " + prefs);
 
 			Scene scene = SceneBuilder.Build();
 			Console.WriteLine("scene built and started; type commands (show, tap, swipe left, press <object> <Action>, frames N, quit)");

@@ -1,4 +1,4 @@
-// Stand-in for the game's server: one player account as the server keeps it, in memory.
+// Stand-in for the game's server: one player account as the server keeps it in the GAME_SERVER_DATA file.
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Nodes;

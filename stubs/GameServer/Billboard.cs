@@ -1,4 +1,4 @@
-// Stand-in for the game's server: a billboard (a popup the server hands to every player once).
+// Stand-in for the game's server: a billboard (a popup the server hands to every player once), as kept in the GAME_SERVER_DATA file.
 namespace GameServer
 {
 	class Billboard

@@ -1,4 +1,4 @@
-// Stand-in for the game's server: an HTTP server on 127.0.0.1 that keeps accounts, runs, shop and survey state in memory and answers the game's api.php requests.
+// Stand-in for the game's server: an HTTP server on 127.0.0.1 that keeps accounts, runs, shop and survey state, popups and the contest in a JSON file (GAME_SERVER_DATA) and answers the game's api.php requests.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -17,17 +17,19 @@ namespace GameServer
 	/// Requests are POSTs of the form fields json and hash (Hasher.HashWWW of json) to
 	/// api.php/&lt;endpoint&gt;; every answer is {"json": inner, "hash": Hasher.HashWWW(inner)} with inner
 	/// {"status":1,"data":{...}} or {"status":0,"message":...}. Requests are answered one at a time.
+	/// The state is read from the file GAME_SERVER_DATA names at Start and written after each request
+	/// that changed it; unset, it is kept in memory only.
 	/// </summary>
 	public class Server
 	{
-		const string contestUrl = "https://contest.example/pl/Zasady-konkursu";
 		const int rankingLength = 10;
 
 		static readonly JsonSerializerOptions jsonOptions = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
+		static readonly JsonSerializerOptions fileOptions = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping, IncludeFields = true, IgnoreReadOnlyProperties = true, WriteIndented = true };
 
-		readonly List<Account> accounts = new List<Account>();
-		readonly List<Billboard> billboards = new List<Billboard>();
-		int installCount;
+		State state = new State();
+		string dataPath;
+		string saved;
 
 		HttpListener listener;
 		Thread thread;
@@ -37,6 +39,12 @@ namespace GameServer
 		/// </summary>
 		public string Start()
 		{
+			dataPath = Environment.GetEnvironmentVariable("GAME_SERVER_DATA");
+			if (!string.IsNullOrEmpty(dataPath) && File.Exists(dataPath))
+			{
+				state = JsonSerializer.Deserialize<State>(File.ReadAllText(dataPath), fileOptions) ?? new State();
+			}
+			saved = JsonSerializer.Serialize(state, fileOptions);
 			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
 			probe.Start();
 			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
@@ -54,18 +62,6 @@ namespace GameServer
 		{
 			listener.Close();
 			thread.Join();
-		}
-
-		/// <summary>
-		/// Queues a popup that every player gets once, in the menu named by location
-		/// (PopupManager.MenuLocation); type is a PopupData.Type name, shareId as in PopupData.
-		/// </summary>
-		public void AddBillboard(string type, string location, string title, string message, string url, int shareId)
-		{
-			lock (accounts)
-			{
-				billboards.Add(new Billboard { id = billboards.Count + 1, type = type, location = location, title = title, message = message, url = url, shareId = shareId });
-			}
 		}
 
 		void Listen()
@@ -90,7 +86,7 @@ namespace GameServer
 		{
 			string answer;
 			string path = context.Request.Url.AbsolutePath;
-			lock (accounts)
+			lock (state)
 			{
 				if (path == "/index/recform")
 				{
@@ -103,11 +99,25 @@ namespace GameServer
 					answer = new JsonObject { ["json"] = inner, ["hash"] = Hasher.HashWWW(inner) }.ToJsonString(jsonOptions);
 					context.Response.ContentType = "application/json; charset=utf-8";
 				}
+				Save();
 			}
 			byte[] bytes = Encoding.UTF8.GetBytes(answer);
 			context.Response.ContentLength64 = bytes.Length;
 			context.Response.OutputStream.Write(bytes, 0, bytes.Length);
 			context.Response.Close();
+		}
+
+		/// <summary>
+		/// Writes the state to the file when it differs from what the file holds.
+		/// </summary>
+		void Save()
+		{
+			string text = JsonSerializer.Serialize(state, fileOptions);
+			if (!string.IsNullOrEmpty(dataPath) && text != saved)
+			{
+				File.WriteAllText(dataPath, text);
+				saved = text;
+			}
 		}
 
 		static Dictionary<string, string> ReadForm(HttpListenerRequest request)
@@ -204,21 +214,21 @@ namespace GameServer
 
 		Account Find(string id)
 		{
-			return accounts.FirstOrDefault(account => account.id == id);
+			return state.accounts.FirstOrDefault(account => account.id == id);
 		}
 
 		Account NewAccount()
 		{
-			Account account = new Account((accounts.Count + 1).ToString());
+			Account account = new Account((state.accounts.Count + 1).ToString());
 			account.installId = NewInstallId();
-			accounts.Add(account);
+			state.accounts.Add(account);
 			return account;
 		}
 
 		string NewInstallId()
 		{
-			installCount++;
-			return "install-" + installCount;
+			state.installCount++;
+			return "install-" + state.installCount;
 		}
 
 		/// <summary>
@@ -260,7 +270,7 @@ namespace GameServer
 			}
 			string installId = Text(request, "installation_id");
 			bool confirmationRequired = false;
-			Account account = accounts.FirstOrDefault(a => a.mail == mail);
+			Account account = state.accounts.FirstOrDefault(a => a.mail == mail);
 			if (account == null)
 			{
 				account = Find(Text(request, "user_id"));
@@ -353,7 +363,7 @@ namespace GameServer
 				return Refuse("NIEZNANY GRACZ");
 			}
 			JsonArray list = new JsonArray();
-			foreach (Billboard billboard in billboards.Where(b => !account.shownBillboards.Contains(b.id)))
+			foreach (Billboard billboard in state.billboards.Where(b => !account.shownBillboards.Contains(b.id)))
 			{
 				account.shownBillboards.Add(billboard.id);
 				list.Add(new JsonObject
@@ -371,7 +381,7 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// Players with runs ordered by their best run's points; the contest (always running, id 1)
+		/// Players with runs ordered by their best run's points; the contest (the file's, if one runs)
 		/// counts Facebook players only and gives its top three a prize. The top ten are listed, and a
 		/// player placed lower gets his own row after a gap.
 		/// </summary>
@@ -379,7 +389,7 @@ namespace GameServer
 		{
 			bool contest = request["contest"].GetValue<int>() == 1;
 			string userId = Text(request, "user_id");
-			List<Account> players = accounts
+			List<Account> players = state.accounts
 				.Where(a => a.runs.Count > 0 && (!contest || a.mail != null))
 				.OrderByDescending(a => a.BestPoints())
 				.ThenBy(a => int.Parse(a.id))
@@ -395,13 +405,21 @@ namespace GameServer
 				items.Add(RankingItem(players[own], own + 1, contest, false));
 			}
 			JsonObject data = new JsonObject { ["items"] = items };
-			if (contest)
+			if (contest && state.contest == null)
+			{
+				data["contest_active"] = 0;
+				data["contest_id"] = 0;
+				data["title"] = "BRAK KONKURSU";
+				data["message"] = "NASTĘPNY KONKURS JUŻ WKRÓTCE.";
+				data["url"] = "";
+			}
+			else if (contest)
 			{
 				data["contest_active"] = 1;
-				data["contest_id"] = 1;
+				data["contest_id"] = state.contest.id;
 				data["title"] = own >= 0 ? "JESTEŚ NA " + (own + 1) + ". MIEJSCU" : "ZAGRAJ I WALCZ O NAGRODY";
 				data["message"] = "GRACZY W KONKURSIE: " + players.Count + ". NAGRODY DLA TRZECH NAJLEPSZYCH.";
-				data["url"] = contestUrl;
+				data["url"] = state.contest.url;
 			}
 			return Ok(data);
 		}
@@ -463,7 +481,7 @@ namespace GameServer
 
 		string GetTotalDistance(JsonObject request)
 		{
-			long total = accounts.Sum(account => account.TotalDistance());
+			long total = state.accounts.Sum(account => account.TotalDistance());
 			return Ok(new JsonObject { ["totalDistance"] = total.ToString() });
 		}
 

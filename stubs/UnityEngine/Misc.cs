@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): Time, Debug, Application, SystemInfo and their enums (device facts set by the host).
+// Stand-in for the Unity engine (UnityEngine): Time, Debug, Application (OpenURL fetches the game server's pages as a browser would), SystemInfo and their enums (device facts set by the host).
 using System;
 
 namespace UnityEngine
@@ -73,6 +73,19 @@ namespace UnityEngine
 		public static void OpenURL(string url)
 		{
 			Console.WriteLine("OpenURL " + url);
+			// The game server's pages are fetched as the device's browser would; other addresses are only printed.
+			string target = WWW.ServerAddress(url);
+			if (target != null)
+			{
+				try
+				{
+					WWW.client.GetAsync(target).GetAwaiter().GetResult().Dispose();
+				}
+				catch (Exception e)
+				{
+					Console.WriteLine("OpenURL failed: " + e.GetBaseException().Message);
+				}
+			}
 		}
 
 		public static void Quit()

@@ -25,7 +25,7 @@ namespace UnityEngine
 	public class WWW
 	{
 		public const string ServerPrefix = "https://game-server.example/";
-		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
+		internal static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 
 		readonly Task<HttpResponseMessage> request;
 		string answer;
@@ -34,20 +34,29 @@ namespace UnityEngine
 
 		public WWW(string url, WWWForm form)
 		{
-			string server = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
-			if (!url.StartsWith(ServerPrefix))
+			string target = ServerAddress(url);
+			if (target == null)
 			{
-				Finish(null, "Not reachable from here: " + url);
-			}
-			else if (string.IsNullOrEmpty(server))
-			{
-				Finish(null, "GAME_SERVER_URL is not set");
+				Finish(null, url.StartsWith(ServerPrefix) ? "GAME_SERVER_URL is not set" : "Not reachable from here: " + url);
 			}
 			else
 			{
-				string target = server.TrimEnd('/') + "/" + url.Substring(ServerPrefix.Length);
 				request = client.PostAsync(target, new FormUrlEncodedContent(form.fields));
 			}
+		}
+
+		/// <summary>
+		/// The address on GAME_SERVER_URL that a game server url maps to; null for other urls or when
+		/// the setting is unset.
+		/// </summary>
+		internal static string ServerAddress(string url)
+		{
+			string server = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
+			if (!url.StartsWith(ServerPrefix) || string.IsNullOrEmpty(server))
+			{
+				return null;
+			}
+			return server.TrimEnd('/') + "/" + url.Substring(ServerPrefix.Length);
 		}
 
 		void Finish(string text, string error)
