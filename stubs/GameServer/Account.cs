@@ -2,6 +2,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Nodes;
+using System.Text.Json.Serialization;
 
 namespace GameServer
 {
@@ -32,6 +33,7 @@ namespace GameServer
 			this.id = id;
 		}
 
+		[JsonIgnore]
 		public string Name
 		{
 			get
