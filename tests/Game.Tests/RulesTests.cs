@@ -214,6 +214,7 @@ public class AccountTests
 			NickRegistration.ConfirmationRequiredEvent -= confirm;
 			InstallIDChanger.RequestCompletedEvent -= changed;
 			server.Stop();
+			Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
 		}
 	}
 }
