@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): vector math (Vector2, Vector3, Quaternion, Bounds, Color, Ray, Mathf) and Random.
+// Stand-in for the Unity engine (UnityEngine): vector math (Vector2, Vector3, Quaternion, Bounds, Color, Ray, Mathf) and Random (seeded by env var RANDOM_SEED when set).
 using System;
 using System.Globalization;
 
@@ -456,7 +456,7 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		static int currentSeed = Environment.TickCount;
+		static int currentSeed = Environment.GetEnvironmentVariable("RANDOM_SEED") != null ? int.Parse(Environment.GetEnvironmentVariable("RANDOM_SEED")) : Environment.TickCount;
 		static System.Random generator = new System.Random(currentSeed);
 
 		public static int seed

@@ -16,7 +16,10 @@ public sealed class Play : IDisposable
 	readonly Process game;
 	readonly StringBuilder all = new StringBuilder();
 
-	public Play(string folder)
+	/// <summary>
+	/// A seed other than 0 makes the town and its items the same at each start.
+	/// </summary>
+	public Play(string folder, int seed = 0)
 	{
 		ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Example.dll") + "\"")
 		{
@@ -28,6 +31,10 @@ public sealed class Play : IDisposable
 		info.Environment["PLAYERPREFS_PATH"] = Path.Combine(folder, "game.prefs");
 		info.Environment["GAME_SERVER_DATA"] = Path.Combine(folder, "game-server.json");
 		info.Environment.Remove("GAME_SERVER_URL");
+		if (seed != 0)
+		{
+			info.Environment["RANDOM_SEED"] = seed.ToString();
+		}
 		game = Process.Start(info);
 		Do("");
 	}
@@ -84,9 +91,9 @@ public sealed class Play : IDisposable
 	/// <summary>
 	/// A new player's start: a nick registered, the main menu up.
 	/// </summary>
-	public static Play Registered(string folder, string nick = "Tester")
+	public static Play Registered(string folder, string nick = "Tester", int seed = 0)
 	{
-		Play play = new Play(folder);
+		Play play = new Play(folder, seed);
 		play.Do("press NickChooser OnTouchUp\ntype " + nick + "\npress RegisterPane AcceptNickAction\nframes 10");
 		Assert.Contains("event: registered", play.Output);
 		return play;
