@@ -108,8 +108,10 @@ namespace Example
 		}
 
 		/// <summary>
-		/// A square piece whose trigger covers it, the turning point in its middle with the threshold
-		/// trigger, and the anchors of the ways out (none straight on for a final turn).
+		/// A square piece whose trigger covers it, the turning point in its middle, the threshold
+		/// trigger from there on as deep as the piece (the runner stays in it while the town runs on
+		/// after a missed final turn, so Continue's turn there is no new enter), and the anchors of
+		/// the ways out (none straight on for a final turn).
 		/// </summary>
 		static GameObject NewTurn(string name, bool straight, bool left, bool right, Material road)
 		{
@@ -119,7 +121,7 @@ namespace Example
 			turn.turningPoint = Make.Obj("TurningPoint", turn, 0f, 0f, TurnSize / 2f).transform;
 			TurnThreshold threshold = Make.Add<TurnThreshold>("Threshold", turn, 0f, 0f, TurnSize / 2f);
 			threshold.segment = turn;
-			Make.Box(threshold.gameObject, TurnSize, TriggerHeight, 2f, true, TriggerHeight / 2f);
+			Make.Box(threshold.gameObject, TurnSize, TriggerHeight, TurnSize, true, TriggerHeight / 2f, TurnSize / 2f);
 			if (straight)
 			{
 				turn.endAnchor = Make.Obj("EndAnchor", turn, 0f, 0f, TurnSize).transform;
