@@ -71,6 +71,8 @@ namespace Example
 					break;
 				}
 			}
+			// Unity writes the prefs when the app quits.
+			PlayerPrefs.Save();
 		}
 
 		/// <summary>
