@@ -13,7 +13,7 @@ namespace Example
 	/// </summary>
 	public class CommandLoop : System.IDisposable
 	{
-		const string Help = "commands: frames N | tap | swipe left|right|up|down | drag X1 Y1 X2 Y2 | press <object> <Action> | type <text> | back | pause | resume | show | quit";
+		const string Help = "commands: frames N | tap | swipe left|right|up|down | drag X1 Y1 X2 Y2 | press <object> <Action> | type <text> | back | pause | resume | tilt X | offline | online | show | quit";
 
 		readonly Scene scene;
 		readonly TextWriter output;
@@ -148,6 +148,20 @@ namespace Example
 				output.WriteLine(words[0] == "pause" ? "the app goes to the background" : "the app comes back");
 				Host.Pause(words[0] == "pause");
 				Frames(1);
+				return true;
+			case "tilt":
+				float tilt;
+				if (words.Length == 2 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out tilt) && Mathf.Abs(tilt) <= 1f)
+				{
+					output.WriteLine("the device tilts sideways by " + tilt.ToString(CultureInfo.InvariantCulture));
+					Input.Tilt(tilt);
+					return true;
+				}
+				break;
+			case "offline":
+			case "online":
+				output.WriteLine(words[0] == "offline" ? "the device goes off the network" : "the device is back on the network");
+				Application.internetReachability = words[0] == "offline" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
 				return true;
 			case "show":
 				Show();

@@ -16,7 +16,7 @@ namespace UnityEngine
 		public Vector3 gravity = new Vector3(0f, -1f, 0f);
 	}
 
-	/// <summary>Host side: set mousePosition/acceleration, call SetMouseButton and PressKey before a frame.</summary>
+	/// <summary>Host side: set mousePosition, call SetMouseButton, PressKey and Tilt before a frame.</summary>
 	public static class Input
 	{
 		static bool held;
@@ -65,6 +65,14 @@ namespace UnityEngine
 			return keysDown.Contains(key);
 		}
 
+		/// <summary>Host side: the device tilted sideways by x (-1..1, right is +), as the gyro's gravity and the accelerometer see it.</summary>
+		public static void Tilt(float x)
+		{
+			float rest = -(float)System.Math.Sqrt(1f - x * x);
+			gyro.gravity = new Vector3(x, rest, 0f);
+			acceleration = new Vector3(x, 0f, rest);
+		}
+
 		internal static void EndFrame()
 		{
 			down = false;
@@ -77,6 +85,7 @@ namespace UnityEngine
 			held = false;
 			EndFrame();
 			mousePosition = Vector3.zero;
+			Tilt(0f);
 		}
 	}
 
