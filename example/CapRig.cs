@@ -68,7 +68,6 @@ namespace Example
 
 			cap.cameraAnchor = Make.Obj("CameraAnchor", anchor);
 			GameObject camera = Make.Obj("MainCamera", cap.cameraAnchor, 0f, 12f, -20f);
-			camera.tag = "MainCamera";
 			camera.transform.localRotation = Quaternion.Euler(20f, 0f, 0f);
 			camera.AddComponent<Camera>().fieldOfView = 60f;
 			camera.AddComponent<MainCam>();

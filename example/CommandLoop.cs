@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 
 namespace Example
@@ -241,21 +240,6 @@ namespace Example
 			}
 		}
 
-		static bool HasMethod(GameObject go, string action)
-		{
-			foreach (MonoBehaviour behaviour in go.GetComponents<MonoBehaviour>())
-			{
-				for (System.Type t = behaviour.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
-				{
-					if (t.GetMethod(action, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, System.Type.EmptyTypes, null) != null)
-					{
-						return true;
-					}
-				}
-			}
-			return false;
-		}
-
 		/// <summary>
 		/// The screens that are up, with their texts and what can be pressed on them, then the
 		/// counters.
@@ -408,7 +392,7 @@ namespace Example
 				}
 				for (Transform t = collider.transform; t != null; t = t.parent)
 				{
-					if (HasMethod(t.gameObject, collider.name))
+					if (t.GetComponents<MonoBehaviour>().Any(behaviour => STouchSCamController.HasAction(behaviour.GetType(), collider.name)))
 					{
 						found.Add((t.gameObject, collider.name, at));
 						break;

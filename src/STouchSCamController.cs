@@ -93,7 +93,7 @@ public class STouchSCamController : MonoBehaviour
 	/// <summary>
 	/// Private methods of base classes count too, as SendMessage reaches them.
 	/// </summary>
-	static bool HasAction(Type type, string action)
+	public static bool HasAction(Type type, string action)
 	{
 		for (; type != typeof(MonoBehaviour); type = type.BaseType)
 		{

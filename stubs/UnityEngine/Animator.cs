@@ -42,12 +42,6 @@ namespace UnityEngine
 			transitions[Key(Animator.StringToHash(intParam), value)] = states[stateName];
 		}
 
-		/// <summary>The state the animator starts in and returns to when a non-looping state ends (default: the first added).</summary>
-		public void SetDefaultState(string name)
-		{
-			defaultState = states[name];
-		}
-
 		public void SetDefaultFloat(string name, float value)
 		{
 			floats[Animator.StringToHash(name)] = value;

@@ -15,27 +15,6 @@ namespace UnityEngine
 			get { return (float)Screen.width / Screen.height; }
 		}
 
-		/// <summary>The enabled camera of an active object tagged "MainCamera", else the first such camera.</summary>
-		public static Camera main
-		{
-			get
-			{
-				Camera first = null;
-				foreach (Camera c in Host.FindActive<Camera>())
-				{
-					if (c.enabled && c.gameObject.tag == "MainCamera")
-					{
-						return c;
-					}
-					if (c.enabled && first == null)
-					{
-						first = c;
-					}
-				}
-				return first;
-			}
-		}
-
 		/// <summary>Nothing is drawn.</summary>
 		public void Render()
 		{

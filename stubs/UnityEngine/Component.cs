@@ -54,16 +54,6 @@ namespace UnityEngine
 			get { return go.light; }
 		}
 
-		public Rigidbody rigidbody
-		{
-			get { return go.rigidbody; }
-		}
-
-		public ParticleSystem particleSystem
-		{
-			get { return go.particleSystem; }
-		}
-
 		/// <summary>Engine state of a fresh copy made by Instantiate.</summary>
 		internal virtual void OnCloned()
 		{
@@ -103,16 +93,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName)
 		{
 			go.SendMessage(methodName);
-		}
-
-		public void SendMessage(string methodName, object value)
-		{
-			go.SendMessage(methodName, value);
-		}
-
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
-		{
-			go.SendMessage(methodName, value, options);
 		}
 	}
 

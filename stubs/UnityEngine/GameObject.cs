@@ -17,8 +17,6 @@ namespace UnityEngine
 		internal bool asset;
 		readonly Transform tf;
 
-		public string tag = "Untagged";
-		public int layer;
 
 		public GameObject() : this("New Game Object")
 		{
@@ -80,16 +78,6 @@ namespace UnityEngine
 		public Light light
 		{
 			get { return GetComponent<Light>(); }
-		}
-
-		public Rigidbody rigidbody
-		{
-			get { return GetComponent<Rigidbody>(); }
-		}
-
-		public ParticleSystem particleSystem
-		{
-			get { return GetComponent<ParticleSystem>(); }
 		}
 
 		public bool activeSelf
@@ -207,16 +195,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName)
 		{
 			SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
-		public void SendMessage(string methodName, object value)
-		{
-			SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-		}
-
-		public void SendMessage(string methodName, SendMessageOptions options)
-		{
-			SendMessage(methodName, null, options);
 		}
 
 		public void SendMessage(string methodName, object value, SendMessageOptions options)

@@ -370,8 +370,6 @@ namespace UnityEngine
 			GameObject clone = new GameObject(original.name);
 			made.Add(clone);
 			clone.active = original.active;
-			clone.tag = original.tag;
-			clone.layer = original.layer;
 			map[original] = clone;
 			map[original.transform] = clone.transform;
 			clone.transform.localPosition = original.transform.localPosition;

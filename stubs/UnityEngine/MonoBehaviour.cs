@@ -34,11 +34,6 @@ namespace UnityEngine
 			Host.invokes.RemoveAll(i => i.target == (object)this && i.method == methodName);
 		}
 
-		public bool IsInvoking(string methodName)
-		{
-			return Host.invokes.Exists(i => i.target == (object)this && i.method == methodName);
-		}
-
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			return Host.StartCoroutine(this, routine, null);

@@ -70,16 +70,14 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		public const int DefaultRaycastLayers = ~4;
-
 		/// <summary>Nearest box collider of an active object that the ray enters within distance (triggers too, as Unity 4).</summary>
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance = float.PositiveInfinity)
 		{
 			hitInfo = new RaycastHit();
 			float nearest = distance;
 			foreach (Collider c in Host.FindActive<Collider>())
 			{
-				if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0)
+				if (!c.enabled)
 				{
 					continue;
 				}

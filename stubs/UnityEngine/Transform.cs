@@ -114,11 +114,6 @@ namespace UnityEngine
 			get { return children.Count; }
 		}
 
-		public Transform GetChild(int index)
-		{
-			return children[index];
-		}
-
 		public Transform Find(string name)
 		{
 			Transform current = this;
