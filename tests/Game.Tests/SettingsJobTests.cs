@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -65,26 +64,47 @@ public class SettingsJobTests
 		}, () => PlayerInfo.tutorialCompleted = true);
 	}
 
+	/// <summary>
+	/// In this process, as the start builds and runs it, so that what is not printed can be looked at:
+	/// the sources' volume and the town's godrays and expensive props; the quality is kept in the prefs.
+	/// </summary>
 	[Fact]
-	public void QualityChosenInTheSettingsIsKeptForTheNextStart()
+	public void AudioFollowsTheVolumeAndTheTownTheQualityChosenInTheSettings()
 	{
 		Run(folder =>
 		{
-			using (Play play = new Play(folder))
+			Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", Path.Combine(folder, "game.prefs"));
+			Host.Clear();
+			UnityEngine.Random.seed = 1;
+			Example.Scene scene = Example.SceneBuilder.Build();
+			try
 			{
-				Assert.Contains("ŁADOWANIE...", play.Do("press UI ShowSettingsAction\npress QualitySettings LowAction\nshow"));
-				Assert.DoesNotContain("ŁADOWANIE...", play.Do("frames 3\nshow"));
+				using (Example.CommandLoop loop = new Example.CommandLoop(scene, TextWriter.Null))
+				{
+					loop.Execute("press UI ShowSettingsAction");
+					loop.Execute("drag 392 432 248 432");
+					loop.Execute("drag 392 336 464 336");
+					Assert.True(scene.control.audioControl.music.volume < 0.5f);
+					Assert.True(scene.control.audioControl.jump.volume > 0.75f);
+					Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType<Godray>());
+					Assert.Contains(UnityEngine.Object.FindObjectsOfType<Prop>(), prop => prop.isExpensive);
+					loop.Execute("press QualitySettings LowAction");
+					loop.Execute("frames 3");
+					Assert.Empty(UnityEngine.Object.FindObjectsOfType<Godray>());
+					Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<Prop>(), prop => prop.isExpensive);
+				}
 			}
-			QualityManager.Level level = QualityManager.Level.High;
-			// The level as a new start loads it.
-			FieldInfo loaded = typeof(QualityManager).GetField("loaded", BindingFlags.NonPublic | BindingFlags.Static);
-			Play.Saved(folder, () =>
+			finally
 			{
-				loaded.SetValue(null, false);
-				level = QualityManager.currentLevel;
-				loaded.SetValue(null, false);
-			});
-			Assert.Equal(QualityManager.Level.Low, level);
+				foreach (GameObject screen in UnityEngine.Object.FindObjectsOfType<GameObject>())
+				{
+					UnityEngine.Object.Destroy(screen);
+				}
+				Host.Frame(0.1f);
+				Host.Clear();
+			}
+			Assert.Equal((int)QualityManager.Level.Low, PlayerPrefs.GetInt("QualityLevel", -1));
+			Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", null);
 		});
 	}
 
