@@ -82,11 +82,12 @@ public class AccountJobTests
 	}
 
 	[Fact]
-	public void LogoutFromSettingsFreesTheAccountAndTheNextStartAsksForARegistration()
+	public void AFacebookPlayerOfAnEarlierStartLogsOutAndTheNextStartAsksForARegistration()
 	{
 		InFolders((a, b) =>
 		{
-			using (Play play = RegisteredFB(a))
+			RegisteredFB(a).Dispose();
+			using (Play play = new Play(a))
 			{
 				play.Do("press UI ShowSettingsAction\npress SettingsPane LogoutAction");
 				Assert.Contains("\n  RegisterPane", play.Do("press SettingsPane ConfirmLogoutAction\nframes 10\nshow"));
