@@ -36,9 +36,9 @@ namespace Example
 		}
 
 		/// <summary>
-		/// The tutorial stops along the fixed first street (pieces from z = -20, 40 long; only the
-		/// second piece gets an obstacle, at z = 40): move right, move back before that obstacle, jump
-		/// the hole, slide under the bar, turn left at the final turn.
+		/// The tutorial stops along the fixed first street (pieces from z = -20, 40 long; no random
+		/// items while the tutorial runs): move right, move back, jump the hole, slide under the bar,
+		/// turn left at the final turn.
 		/// </summary>
 		static GameObject NewTutorial(GameController control, Transform town)
 		{

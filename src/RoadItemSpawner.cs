@@ -538,6 +538,7 @@ public class RoadItemSpawner : MonoBehaviour
 		
 		currentItems.Clear();
 		// Brings the cooldowns and street count back to their start values for a new run.
+		obstacleCooldown = 0;
 		specialCoinCooldown = 4;
 		letterCooldown = 1;
 		streetNum = 0;

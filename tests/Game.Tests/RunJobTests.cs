@@ -152,7 +152,7 @@ public class RunJobTests
 		string folder = Play.Folder();
 		try
 		{
-			using (Play play = Started(folder, 1, () =>
+			using (Play play = Started(folder, 3, () =>
 			{
 				PlayerInfo.Coins = 100;
 				Powerups.Load();
