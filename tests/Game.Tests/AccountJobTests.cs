@@ -13,17 +13,7 @@ public class AccountJobTests
 	/// </summary>
 	static void InFolders(Action<string, string> test)
 	{
-		string a = Play.Folder();
-		string b = Play.Folder();
-		try
-		{
-			test(a, b);
-		}
-		finally
-		{
-			Directory.Delete(a, true);
-			Directory.Delete(b, true);
-		}
+		Play.InFolder(a => Play.InFolder(b => test(a, b)));
 	}
 
 	static string Server(string folder)

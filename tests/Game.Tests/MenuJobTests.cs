@@ -9,8 +9,7 @@ public class MenuJobTests
 	[Fact]
 	public void ShopSellsUpgradesLivesAndLevelsOnlyForCoinsOwnedAndReportsEachSpendOnce()
 	{
-		string folder = Play.Folder();
-		try
+		Play.InFolder(folder =>
 		{
 			Play.Registered(folder).End();
 			Play.Saved(folder, () => { PlayerInfo.Load(); PlayerInfo.Coins = 7000; });
@@ -28,18 +27,13 @@ public class MenuJobTests
 				Assert.Equal(7000, (int)account["starsSpent"]);
 				Assert.Equal(1, (int)account["shopItems"]["12"]);
 			}
-		}
-		finally
-		{
-			Directory.Delete(folder, true);
-		}
+		});
 	}
 
 	[Fact]
 	public void OutfitBoughtAndPutOnIsStillWornAtTheNextStart()
 	{
-		string folder = Play.Folder();
-		try
+		Play.InFolder(folder =>
 		{
 			Play.Registered(folder).End();
 			Play.Saved(folder, () => { PlayerInfo.Load(); PlayerInfo.Coins = 2500; });
@@ -57,18 +51,13 @@ public class MenuJobTests
 				Assert.Contains("ShopPane: Name1=\"KOWBOJ\"\n", worn);
 				Assert.DoesNotContain("ItemSetPane ClickedAction", worn);
 			}
-		}
-		finally
-		{
-			Directory.Delete(folder, true);
-		}
+		});
 	}
 
 	[Fact]
 	public void StatsShowAllPlayersDistanceAndAMissionTheRunUnlockedWhoseShareAsksANickPlayerToJoinFacebook()
 	{
-		string folder = Play.Folder();
-		try
+		Play.InFolder(folder =>
 		{
 			Play.Registered(folder).End();
 			Play.Saved(folder, () =>
@@ -94,18 +83,13 @@ public class MenuJobTests
 				Assert.Contains("\n  FBAcceptEULAPopup", play.Do("press Achiev0_1 ShareAction\nframes 5\nshow"));
 				Assert.Empty(Account(folder)["shares"].AsArray());
 			}
-		}
-		finally
-		{
-			Directory.Delete(folder, true);
-		}
+		});
 	}
 
 	[Fact]
 	public void RankingsOpenOnTheContestWhenOneRunsElseOnTheOverallPageAndGiveTheInviteBonusOnce()
 	{
-		string folder = Play.Folder();
-		try
+		Play.InFolder(folder =>
 		{
 			Edit(folder, state => state["accounts"] = new JsonArray(new JsonObject { ["id"] = "1", ["nick"] = "Other", ["runs"] = Runs(10) }));
 			using (Play first = RegisteredFB(folder))
@@ -126,18 +110,13 @@ public class MenuJobTests
 				Assert.DoesNotContain("InviteFriendsAction", again);
 				Assert.Contains("coins 1000 |", again);
 			}
-		}
-		finally
-		{
-			Directory.Delete(folder, true);
-		}
+		});
 	}
 
 	[Fact]
 	public void FacebookPlayerSharesAStatAndARunWhoseShareFlagIsSentWithIt()
 	{
-		string folder = Play.Folder();
-		try
+		Play.InFolder(folder =>
 		{
 			RegisteredFB(folder).End();
 			Play.Saved(folder, () => { PlayerInfo.Load(); PlayerInfo.tutorialCompleted = true; PlayerInfo.Save(); });
@@ -151,11 +130,7 @@ public class MenuJobTests
 			JsonNode account = Account(folder);
 			Assert.Equal((int)Stats.Stat.OverallDistance, (int)account["shares"][0]["Key"]);
 			Assert.True((bool)account["runs"].AsObject().Single().Value["is_auto_post"]);
-		}
-		finally
-		{
-			Directory.Delete(folder, true);
-		}
+		});
 	}
 
 	static Play RegisteredFB(string folder)

@@ -128,6 +128,22 @@ public sealed class Play : IDisposable
 	}
 
 	/// <summary>
+	/// Runs a test in a folder of its own (Folder) and deletes the folder after.
+	/// </summary>
+	public static void InFolder(Action<string> test)
+	{
+		string folder = Folder();
+		try
+		{
+			test(folder);
+		}
+		finally
+		{
+			Directory.Delete(folder, true);
+		}
+	}
+
+	/// <summary>
 	/// Saved state set before a start, through the game's own classes (as an earlier start would leave it).
 	/// </summary>
 	public static void Saved(string folder, Action set)

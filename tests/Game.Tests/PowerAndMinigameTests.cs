@@ -128,8 +128,7 @@ public class PowerAndMinigameTests
 	[Fact]
 	public void RocketCarriesTheRunnerAtTwiceTheSpeedForFivePlusItsLevelSeconds()
 	{
-		string folder = Play.Folder();
-		try
+		Play.InFolder(folder =>
 		{
 			using (Play play = PickedUp(folder, 1, "Rocket", () => Powerups.TurboLevel = 3))
 			{
@@ -138,11 +137,7 @@ public class PowerAndMinigameTests
 				string before = play.Do("frames " + (8 * 30 - 5) + "\nshow");
 				Assert.InRange(Moved(before, play.Do("frames 10\nshow")) * 3 / 4.0 - 10, 3, 7);
 			}
-		}
-		finally
-		{
-			Directory.Delete(folder, true);
-		}
+		});
 	}
 
 	[Fact]
@@ -153,18 +148,13 @@ public class PowerAndMinigameTests
 		int[][] coins = new int[2][];
 		for (int level = 0; level < 2; level++)
 		{
-			string folder = Play.Folder();
-			try
+			Play.InFolder(folder =>
 			{
 				using (Play play = PickedUp(folder, 5, "Magnet", () => Powerups.MagnetLevel = level * 5))
 				{
 					coins[level] = new int[] { RunCoins(Drive(play, s => false, "Magnet coin", 140, 1)), RunCoins(Drive(play, s => false, "Magnet coin", 150, 1)) };
 				}
-			}
-			finally
-			{
-				Directory.Delete(folder, true);
-			}
+			});
 		}
 		Assert.Equal(coins[0][0], coins[1][0]);
 		Assert.True(coins[1][1] - coins[1][0] > coins[0][1] - coins[0][0] + 5);
@@ -173,8 +163,7 @@ public class PowerAndMinigameTests
 	[Fact]
 	public void DoubleCoinsCountEachCoinTwiceForFivePlusItsLevelSeconds()
 	{
-		string folder = Play.Folder();
-		try
+		Play.InFolder(folder =>
 		{
 			using (Play play = PickedUp(folder, 12, "DoubleCoins", () => Powerups.DoubleCoinsLevel = 2))
 			{
@@ -188,18 +177,13 @@ public class PowerAndMinigameTests
 				Assert.All(gains.Where(g => g.t < 7), g => Assert.Equal(0, g.coins % 2));
 				Assert.Contains(gains, g => g.t > 7.3 && g.coins % 2 == 1);
 			}
-		}
-		finally
-		{
-			Directory.Delete(folder, true);
-		}
+		});
 	}
 
 	[Fact]
 	public void LetterCoinsSpellingThePhraseWinItsBonus()
 	{
-		string folder = Play.Folder();
-		try
+		Play.InFolder(folder =>
 		{
 			using (Play play = Start(folder, 21))
 			{
@@ -208,11 +192,7 @@ public class PowerAndMinigameTests
 				Assert.Equal(phrase.Replace(" ", "").Length, Regex.Matches(play.Output, "picked up a Letter coin").Count);
 				Assert.Contains("Completed=\"" + phrase + "\"", play.Do("frames 15\nshow"));
 			}
-		}
-		finally
-		{
-			Directory.Delete(folder, true);
-		}
+		});
 	}
 
 	[Fact]
@@ -220,8 +200,7 @@ public class PowerAndMinigameTests
 	{
 		for (int win = 0; win < 2; win++)
 		{
-			string folder = Play.Folder();
-			try
+			Play.InFolder(folder =>
 			{
 				using (Play play = PickedUp(folder, 33, "Minigame"))
 				{
@@ -245,11 +224,7 @@ public class PowerAndMinigameTests
 						Assert.DoesNotContain("Bonus=", play.Output);
 					}
 				}
-			}
-			finally
-			{
-				Directory.Delete(folder, true);
-			}
+			});
 		}
 	}
 
@@ -258,8 +233,7 @@ public class PowerAndMinigameTests
 	{
 		for (int win = 0; win < 2; win++)
 		{
-			string folder = Play.Folder();
-			try
+			Play.InFolder(folder =>
 			{
 				using (Play play = PickedUp(folder, 2, "Minigame"))
 				{
@@ -292,11 +266,7 @@ public class PowerAndMinigameTests
 						Assert.Equal(coins, RunCoins(after));
 					}
 				}
-			}
-			finally
-			{
-				Directory.Delete(folder, true);
-			}
+			});
 		}
 	}
 }

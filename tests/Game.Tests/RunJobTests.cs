@@ -78,8 +78,7 @@ public class RunJobTests
 	[Fact]
 	public void ARunCountsDownMovesTurnsOntoTheNextStreetAndItsCoinsBringALevel()
 	{
-		string folder = Play.Folder();
-		try
+		Play.InFolder(folder =>
 		{
 			using (Play play = Started(folder, 1, () => PlayerInfo.experience = 99))
 			{
@@ -113,18 +112,13 @@ public class RunJobTests
 				slides = Stats.OverallSlides;
 			});
 			Assert.True(jumps > 0 && slides > 0);
-		}
-		finally
-		{
-			Directory.Delete(folder, true);
-		}
+		});
 	}
 
 	[Fact]
 	public void BeatingTheRecordShowsTheBannerAndAnAchievementShowsItsPopup()
 	{
-		string folder = Play.Folder();
-		try
+		Play.InFolder(folder =>
 		{
 			using (Play play = Started(folder, 2, () =>
 			{
@@ -139,18 +133,13 @@ public class RunJobTests
 				Assert.Contains("event: achievement Zbieracz gwiazdek I", achiev);
 				Assert.Contains("AchievPopup: Message=\"Zbieracz gwiazdek I\"", achiev);
 			}
-		}
-		finally
-		{
-			Directory.Delete(folder, true);
-		}
+		});
 	}
 
 	[Fact]
 	public void CrashesContinueForDoublingLivesThenEndTheRunWhoseResultIsAddedAndSent()
 	{
-		string folder = Play.Folder();
-		try
+		Play.InFolder(folder =>
 		{
 			using (Play play = Started(folder, 3, () =>
 			{
@@ -195,18 +184,13 @@ public class RunJobTests
 			string queued = null;
 			Play.Saved(folder, () => queued = SecurePrefs.GetString("SavedRunIDs"));
 			Assert.Equal("", queued);
-		}
-		finally
-		{
-			Directory.Delete(folder, true);
-		}
+		});
 	}
 
 	[Fact]
 	public void ContinueAfterAMissedFinalTurnGoesOnToTheNextStreet()
 	{
-		string folder = Play.Folder();
-		try
+		Play.InFolder(folder =>
 		{
 			using (Play play = Started(folder, 1, () =>
 			{
@@ -226,18 +210,13 @@ public class RunJobTests
 				Assert.DoesNotContain("BailoutPrompt", on);
 				Assert.True(Distance(on) > distance + 20);
 			}
-		}
-		finally
-		{
-			Directory.Delete(folder, true);
-		}
+		});
 	}
 
 	[Fact]
 	public void PauseBackAndTheAppInTheBackgroundStopTheRunUntilItResumes()
 	{
-		string folder = Play.Folder();
-		try
+		Play.InFolder(folder =>
 		{
 			using (Play play = Started(folder, 1))
 			{
@@ -251,18 +230,13 @@ public class RunJobTests
 					Assert.True(Distance(Drive(play, s => Distance(s) > before + 3)) > before + 3);
 				}
 			}
-		}
-		finally
-		{
-			Directory.Delete(folder, true);
-		}
+		});
 	}
 
 	[Fact]
 	public void TheTutorialAwaitsItsSwipesIsSavedWhenDoneAndNotShownAgain()
 	{
-		string folder = Play.Folder();
-		try
+		Play.InFolder(folder =>
 		{
 			using (Play play = Play.Registered(folder, seed: 1))
 			{
@@ -291,10 +265,6 @@ public class RunJobTests
 				Assert.DoesNotContain("TutorialArrow", run);
 				Assert.True(Distance(run) > 10);
 			}
-		}
-		finally
-		{
-			Directory.Delete(folder, true);
-		}
+		});
 	}
 }

@@ -10,8 +10,7 @@ public class SettingsJobTests
 	/// </summary>
 	static void Run(Action<string> test, Action set = null)
 	{
-		string folder = Play.Folder();
-		try
+		Play.InFolder(folder =>
 		{
 			Play.Registered(folder).Dispose();
 			Play.Saved(folder, () =>
@@ -22,11 +21,7 @@ public class SettingsJobTests
 				PlayerInfo.comicShown = true;
 			});
 			test(folder);
-		}
-		finally
-		{
-			Directory.Delete(folder, true);
-		}
+		});
 	}
 
 	[Fact]
@@ -161,8 +156,7 @@ public class SettingsJobTests
 	[Fact]
 	public void RegistrationOfflineShowsTheErrorAndOnlineRegisters()
 	{
-		string folder = Play.Folder();
-		try
+		Play.InFolder(folder =>
 		{
 			using (Play play = new Play(folder))
 			{
@@ -171,10 +165,6 @@ public class SettingsJobTests
 				Assert.DoesNotContain("registered as user", error);
 				Assert.Contains("event: registered as user", play.Do("online\npress RegisterPane ErrorConfirmed\npress RegisterPane AcceptNickAction\nframes 10"));
 			}
-		}
-		finally
-		{
-			Directory.Delete(folder, true);
-		}
+		});
 	}
 }

@@ -6,8 +6,7 @@ public class StartTests
 	[Fact]
 	public void NewPlayerRegistersANickAndTheNextStartOpensTheMainMenuWhereBackWorks()
 	{
-		string folder = Play.Folder();
-		try
+		Play.InFolder(folder =>
 		{
 			using (Play first = new Play(folder))
 			{
@@ -24,10 +23,6 @@ public class StartTests
 				Assert.Contains("UI PlayAction", second.Do("press UI ShowShopAction\nback\nshow"));
 				Assert.Contains("\n  ClosePopup", second.Do("back\nshow"));
 			}
-		}
-		finally
-		{
-			Directory.Delete(folder, true);
-		}
+		});
 	}
 }
