@@ -33,6 +33,7 @@ namespace GameServer
 
 		HttpListener listener;
 		Thread thread;
+		volatile bool stopping;
 
 		/// <summary>
 		/// Listens on a free loopback port; returns the base url, e.g. http://127.0.0.1:5123/.
@@ -60,6 +61,7 @@ namespace GameServer
 
 		public void Stop()
 		{
+			stopping = true;
 			listener.Close();
 			thread.Join();
 		}
@@ -68,17 +70,15 @@ namespace GameServer
 		{
 			while (true)
 			{
-				HttpListenerContext context;
 				try
 				{
-					context = listener.GetContext();
+					Handle(listener.GetContext());
 				}
-				catch (Exception)
+				catch (Exception) when (stopping)
 				{
-					// The listener was closed by Stop.
+					// The listener was closed by Stop, maybe while a request was answered.
 					return;
 				}
-				Handle(context);
 			}
 		}
 
