@@ -144,6 +144,35 @@ public sealed class Play : IDisposable
 	}
 
 	/// <summary>
+	/// The start's scene built and run in this process with the folder's prefs, so that what is not
+	/// printed can be looked at; torn down after.
+	/// </summary>
+	public static void InScene(string folder, Action<Example.Scene, Example.CommandLoop> test)
+	{
+		Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", Path.Combine(folder, "game.prefs"));
+		Host.Clear();
+		UnityEngine.Random.seed = 1;
+		Example.Scene scene = Example.SceneBuilder.Build();
+		try
+		{
+			using (Example.CommandLoop loop = new Example.CommandLoop(scene, TextWriter.Null))
+			{
+				test(scene, loop);
+			}
+		}
+		finally
+		{
+			foreach (GameObject screen in UnityEngine.Object.FindObjectsOfType<GameObject>())
+			{
+				UnityEngine.Object.Destroy(screen);
+			}
+			Host.Frame(0.1f);
+			Host.Clear();
+			Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", null);
+		}
+	}
+
+	/// <summary>
 	/// Saved state set before a start, through the game's own classes (as an earlier start would leave it).
 	/// </summary>
 	public static void Saved(string folder, Action set)

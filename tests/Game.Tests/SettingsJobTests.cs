@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -68,38 +67,23 @@ public class SettingsJobTests
 	{
 		Run(folder =>
 		{
-			Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", Path.Combine(folder, "game.prefs"));
-			Host.Clear();
-			UnityEngine.Random.seed = 1;
-			Example.Scene scene = Example.SceneBuilder.Build();
-			try
+			Play.InScene(folder, (scene, loop) =>
 			{
-				using (Example.CommandLoop loop = new Example.CommandLoop(scene, TextWriter.Null))
-				{
-					loop.Execute("press UI ShowSettingsAction");
-					loop.Execute("drag 392 432 248 432");
-					loop.Execute("drag 392 336 464 336");
-					Assert.True(scene.control.audioControl.music.volume < 0.5f);
-					Assert.True(scene.control.audioControl.jump.volume > 0.75f);
-					Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType<Godray>());
-					Assert.Contains(UnityEngine.Object.FindObjectsOfType<Prop>(), prop => prop.isExpensive);
-					loop.Execute("press QualitySettings LowAction");
-					loop.Execute("frames 3");
-					Assert.Empty(UnityEngine.Object.FindObjectsOfType<Godray>());
-					Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<Prop>(), prop => prop.isExpensive);
-				}
-			}
-			finally
-			{
-				foreach (GameObject screen in UnityEngine.Object.FindObjectsOfType<GameObject>())
-				{
-					UnityEngine.Object.Destroy(screen);
-				}
-				Host.Frame(0.1f);
-				Host.Clear();
-			}
-			Assert.Equal((int)QualityManager.Level.Low, PlayerPrefs.GetInt("QualityLevel", -1));
-			Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", null);
+				loop.Execute("press UI ShowSettingsAction");
+				loop.Execute("drag 392 432 248 432");
+				loop.Execute("drag 392 336 464 336");
+				Assert.True(scene.control.audioControl.music.volume < 0.5f);
+				Assert.True(scene.control.audioControl.jump.volume > 0.75f);
+				Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType<Godray>());
+				Assert.Contains(UnityEngine.Object.FindObjectsOfType<Prop>(), prop => prop.isExpensive);
+				loop.Execute("press QualitySettings LowAction");
+				loop.Execute("frames 3");
+				Assert.Empty(UnityEngine.Object.FindObjectsOfType<Godray>());
+				Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<Prop>(), prop => prop.isExpensive);
+			});
+			int quality = -1;
+			Play.Saved(folder, () => quality = PlayerPrefs.GetInt("QualityLevel", -1));
+			Assert.Equal((int)QualityManager.Level.Low, quality);
 		});
 	}
 
