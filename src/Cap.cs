@@ -148,6 +148,8 @@ public class Cap : MonoBehaviour {
             audioControl.StopCap();
             audioControl.PlayTurnSlide();
 			currentState = State.Turning;
+			// A jump's or slide's pending return to running would cut the turn off.
+			this.CancelInvoke(AnimFinished);
 			turnDirection = direction;
 
 			if (turnDirection == Direction.Left)
@@ -311,6 +313,7 @@ public class Cap : MonoBehaviour {
 		// start is not interrupted by a return to Running.
 		CancelInvoke();
 		this.StopCoroutine(SpinJumpUpdate);
+		canAngle = true;
 
 		control.ChangeTownSpeed(1f);
 
@@ -897,12 +900,12 @@ public class Cap : MonoBehaviour {
         this.StopCoroutine(UpdateCapPosition);
         cameraAnimation["CameraCloseup2"].speed = 0;
         cameraAnimation["CameraCloseupMinigame"].speed = 0;
-        SetAnimatorSpeed(0);
+        animator.speed = 0;
     }
 
     public void Unpause()
     {
-        SetAnimatorSpeed(1);
+        SetAnimatorSpeed(animatorSpeedFactor);
         cameraAnimation["CameraCloseup2"].speed = 1;
         cameraAnimation["CameraCloseupMinigame"].speed = 1;
         this.StartCoroutine(UpdateCapPosition);

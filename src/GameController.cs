@@ -578,11 +578,11 @@ public class GameController : MonoBehaviour, IHardwareBackable
 	void GameOver()
 	{
 		//called both when runner was too slow and when runner evaded, but crashed
-		currentState = State.Finished;
 		CheckForAchievs();
 		// UnpauseGame acts only if the game is paused, so a crash during a paused tutorial or
-		// minigame still resumes iTween and the timers.
+		// minigame still resumes iTween and the timers; it sets Playing, so Finished comes after.
 		UnpauseGame();
+		currentState = State.Finished;
 		ui.pausePane.Hide();
 		gyroControl.StopGyro();
 		town.Stop();

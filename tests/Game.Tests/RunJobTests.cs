@@ -115,6 +115,27 @@ public class RunJobTests
 		});
 	}
 
+	/// <summary>
+	/// In this process, as the start builds it, since the runner's clips are not printed.
+	/// </summary>
+	[Fact]
+	public void ATurnJustAfterAJumpRunsOnUntilItsFinishClipHasPlayed()
+	{
+		Play.InFolder(folder => Play.InScene(folder, (scene, loop) =>
+		{
+			Cap cap = scene.control.cap;
+			cap.Run();
+			Assert.True(cap.Jump());
+			loop.Execute("frames 3");
+			cap.Turn(Direction.Left);
+			loop.Execute("frames 20");
+			Assert.True(cap.IsTurning());
+			cap.FinishTurn();
+			loop.Execute("frames 60");
+			Assert.False(cap.IsTurning());
+		}));
+	}
+
 	[Fact]
 	public void BeatingTheRecordShowsTheBannerAndAnAchievementShowsItsPopup()
 	{
@@ -234,13 +255,13 @@ public class RunJobTests
 	}
 
 	[Fact]
-	public void TheTutorialAwaitsItsSwipesIsSavedWhenDoneAndNotShownAgain()
+	public void TheTutorialAwaitsItsSwipesGivesTheChosenGyroSteeringBackWhenDoneAndIsNotShownAgain()
 	{
 		Play.InFolder(folder =>
 		{
 			using (Play play = Play.Registered(folder, seed: 1))
 			{
-				play.Do("press Comic CloseAction\npress UI PlayAction");
+				play.Do("press Comic CloseAction\npress UI ShowSettingsAction\npress SteeringToggle OnTouchUp\npress UI HideSettingsAction\npress UI PlayAction");
 				Func<string, bool> arrow = s => s.Contains("TutorialArrow") && !s.Contains("Countdown");
 				string first = play.Until(arrow);
 				string wrong = play.Do("swipe left\nframes 30\nshow");
@@ -257,6 +278,8 @@ public class RunJobTests
 					}
 					Assert.False(arrow(play.Show()));
 				}
+				Assert.Contains("runner in lane right", play.Do("tilt 1\nframes 10\nshow"));
+				Assert.Contains("runner in lane left", play.Do("tilt -1\nframes 20\nshow"));
 			}
 			using (Play next = new Play(folder, 1))
 			{
