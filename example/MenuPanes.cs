@@ -305,19 +305,19 @@ namespace Example
 			StatsPage page = pane.statsPage.AddComponent<StatsPage>();
 			page.activeUnderlayMesh = new Mesh { name = "TabActive" };
 			page.inactiveUnderlayMesh = new Mesh { name = "TabInactive" };
-			GameObject singleTab = Make.Button("SwitchToSecondPageAction", page, -0.25f, 0.5f, 0.4f);
+			GameObject singleTab = Make.Button("SwitchToFirstPageAction", page, -0.25f, 0.5f, 0.4f);
 			page.singleRunMeshFilter = singleTab.AddComponent<MeshFilter>();
-			page.singleRunMeshFilter.sharedMesh = page.inactiveUnderlayMesh;
+			page.singleRunMeshFilter.sharedMesh = page.activeUnderlayMesh;
 			page.singleRunLabel = Make.Shadowed("SingleRunLabel", singleTab, "REKORDY");
-			GameObject totalTab = Make.Button("SwitchToFirstPageAction", page, 0.25f, 0.5f, 0.4f);
+			GameObject totalTab = Make.Button("SwitchToSecondPageAction", page, 0.25f, 0.5f, 0.4f);
 			page.totalMeshFilter = totalTab.AddComponent<MeshFilter>();
-			page.totalMeshFilter.sharedMesh = page.activeUnderlayMesh;
+			page.totalMeshFilter.sharedMesh = page.inactiveUnderlayMesh;
 			page.totalLabel = Make.Shadowed("TotalLabel", totalTab, "ŁĄCZNIE");
 			RollerControl touch = Make.Add<RollerControl>("StatsTouch", page, 0f, -0.2f, 0.2f);
 			Make.Box(touch.gameObject, 1.3f, 1.2f, 0.05f, false);
 			page.roller = Make.Add<Roller>("StatsList", page);
 			touch.roller = page.roller;
-			page.totalPage = Make.Obj("TotalPage", page.roller);
+			page.totalPage = Make.Hidden("TotalPage", page.roller);
 			Stats.Stat[] totals =
 			{
 				Stats.Stat.OverallDistance, Stats.Stat.OverallPoints, Stats.Stat.OverallCoins,
@@ -326,7 +326,7 @@ namespace Example
 				Stats.Stat.ContestsWon, Stats.Stat.TotalPlayersDistance
 			};
 			StatRows(page.totalPage, totals);
-			page.singleRunPage = Make.Hidden("SingleRunPage", page.roller);
+			page.singleRunPage = Make.Obj("SingleRunPage", page.roller);
 			Stats.Stat[] records =
 			{
 				Stats.Stat.RecordDistance, Stats.Stat.RecordPoints, Stats.Stat.RecordCoins,

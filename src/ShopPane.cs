@@ -38,6 +38,7 @@ public class ShopPane : MonoBehaviour, IHardwareBackable
 			Stats.Save();
 			
 			currentPage = 0;
+			buttonFlipper.Reset();
 			itemSetPane.Toggle(false);
 			powerupPane.Toggle(true);
 			

@@ -36,8 +36,8 @@ public class StatsPage : MonoBehaviour{
 			totalLabel.Flip();
 			singleRunMeshFilter.sharedMesh = activeUnderlayMesh;
 			totalMeshFilter.sharedMesh = inactiveUnderlayMesh;
-			totalPage.SetActive(true);
-			singleRunPage.SetActive(false);
+			totalPage.SetActive(false);
+			singleRunPage.SetActive(true);
 		}
 	}
 	
@@ -51,8 +51,8 @@ public class StatsPage : MonoBehaviour{
 			totalLabel.Flip();
 			singleRunMeshFilter.sharedMesh = inactiveUnderlayMesh;
 			totalMeshFilter.sharedMesh = activeUnderlayMesh;
-			totalPage.SetActive(false);
-			singleRunPage.SetActive(true);
+			totalPage.SetActive(true);
+			singleRunPage.SetActive(false);
 		}
 	}
 

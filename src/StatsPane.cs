@@ -79,14 +79,15 @@ public class StatsPane : MonoBehaviour, IHardwareBackable{
 	
 	
 	/// <summary>
-	/// The overlay is removed and the stats page is shown whether the fetch succeeded or not.
+	/// The overlay is removed and the current page is shown whether the fetch succeeded or not.
 	/// </summary>
 	void StatsGettingCompleted(bool success){
 		dataCurrent = success;
 		isLoading = false;
 		
 		loadingOverlay.SetActive(false);
-		statsPage.SetActive(true);
+		statsPage.SetActive(currentPage == 0);
+		achievPage.SetActive(currentPage == 1);
 	}
 
 }

@@ -55,6 +55,25 @@ public class MenuJobTests
 	}
 
 	[Fact]
+	public void ShopReopensOnThePowerUpsWithTheirTabChosen()
+	{
+		Play.InFolder(folder =>
+		{
+			Play.Registered(folder).End();
+			Play.InScene(folder, (scene, loop) =>
+			{
+				loop.Execute("press UI ShowShopAction");
+				loop.Execute("press ShopPane SwitchToSecondPageAction");
+				loop.Execute("press UI HideShopAction");
+				loop.Execute("press UI ShowShopAction");
+				Assert.True(scene.ui.shop.powerupPane.gameObject.activeSelf);
+				Assert.True(scene.ui.shop.buttonFlipper.firstChosen.activeSelf);
+				Assert.False(scene.ui.shop.buttonFlipper.secondChosen.activeSelf);
+			});
+		});
+	}
+
+	[Fact]
 	public void StatsShowAllPlayersDistanceAndAMissionTheRunUnlockedWhoseShareAsksANickPlayerToJoinFacebook()
 	{
 		Play.InFolder(folder =>
@@ -72,11 +91,13 @@ public class MenuJobTests
 			using (Play play = new Play(folder, 7))
 			{
 				Run(play);
-				string stats = play.Do("press UI BackToMainAction\nframes 30\npress UI ShowStatsAction\nframes 10\nshow");
+				Assert.Contains("Label=\"RecordDistance\"", play.Do("press UI BackToMainAction\nframes 30\npress UI ShowStatsAction\nframes 10\nshow"));
+				string stats = play.Do("press StatsPage SwitchToSecondPageAction\nshow");
 				long total = JsonNode.Parse(File.ReadAllText(Path.Combine(folder, "game-server.json")))["accounts"].AsArray()
 					.Sum(a => a["runs"].AsObject().Sum(r => (long)r.Value["distance"]));
 				Assert.True(total > 4000);
 				Assert.Contains("Label=\"TotalPlayersDistance\" Value=\"" + Helper.FormatStringAsDistance(total.ToString()) + "\"", stats);
+				Assert.DoesNotContain("Label=\"TotalPlayersDistance\"", play.Do("press StatsPage SwitchToFirstPageAction\nshow"));
 				string missions = play.Do("press StatsPane SwitchToSecondPageAction\nshow");
 				Assert.Contains("Achiev0_1 ShareAction", missions);
 				Assert.DoesNotContain("Achiev0_2 ShareAction", missions);
@@ -122,7 +143,7 @@ public class MenuJobTests
 			Play.Saved(folder, () => { PlayerInfo.Load(); PlayerInfo.tutorialCompleted = true; PlayerInfo.Save(); });
 			using (Play play = new Play(folder, 7))
 			{
-				Assert.Contains("Udostępniono na Facebooku", play.Do("press UI ShowStatsAction\nframes 10\npress OverallDistance ShareAction\nframes 10\nshow"));
+				Assert.Contains("Udostępniono na Facebooku", play.Do("press UI ShowStatsAction\nframes 10\npress StatsPage SwitchToSecondPageAction\npress OverallDistance ShareAction\nframes 10\nshow"));
 				play.Do("press SuccessOverlay HideAction\npress UI HideStatsAction");
 				Run(play);
 				play.Do("press UI ShareCurrentRunDataAction\npress UI BackToMainAction\nframes 30");
