@@ -171,8 +171,7 @@ namespace Example
 				NewCoin<Coin>("RocketCoin", Coin.Type.Rocket),
 				NewCoin<Coin>("MagnetCoin", Coin.Type.Magnet),
 				NewCoin<Coin>("DoubleCoin", Coin.Type.DoubleCoins),
-				NewCoin<MinigameCoin>("MinigameCoin", Coin.Type.Minigame),
-				NewCoin<Coin>("ExtraTimeCoin", Coin.Type.ExtraTime));
+				NewCoin<MinigameCoin>("MinigameCoin", Coin.Type.Minigame));
 			spawner.letterCoinPool = NewPool("LetterCoinPool", pools, NewCoin<Coin>("LetterCoin", Coin.Type.Letter));
 			spawner.smallObstaclePile = NewPool("SmallObstaclePile", pools, Barrier());
 			spawner.movingObstaclePile = NewPool("MovingObstaclePile", pools, Bar());

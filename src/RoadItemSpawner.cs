@@ -217,9 +217,8 @@ public class RoadItemSpawner : MonoBehaviour
 			// letters for the rest of the street.
 			if(Random.Range(0, 10) == 0)
 			{
-				// Random.Range with ints excludes its upper bound, so with Size 4 the index is 0
-				// to 2.
-				coin = specialCoinPile.GetItem<Coin>(Random.Range(0, specialCoinPile.Size - 1));
+				// Random.Range with ints excludes its upper bound, so every special coin can come.
+				coin = specialCoinPile.GetItem<Coin>(Random.Range(0, specialCoinPile.Size));
 				specialCoinCooldown = 4;
 				canSpawnSpecialCoin = false;
 				canSpawnLetter = false;
@@ -539,7 +538,7 @@ public class RoadItemSpawner : MonoBehaviour
 		currentItems.Clear();
 		// Brings the cooldowns and street count back to their start values for a new run.
 		obstacleCooldown = 0;
-		specialCoinCooldown = 4;
+		specialCoinCooldown = 2;
 		letterCooldown = 1;
 		streetNum = 0;
 	}
