@@ -68,11 +68,9 @@ public class FBProblemPopup : MonoBehaviour, IHardwareBackable
 		}
 	}
 
-	/// <summary>
-	/// The loading overlay is not hidden on this path.
-	/// </summary>
 	void Error (string reason)
 	{
+		LoadingOverlay.Toggle(false);
 		ErrorOverlay.Show(reason);
 		FBConnection.SuccessEvent -= AccessTokenAcquired;
 		FBConnection.FailEvent -= Error;

@@ -25,4 +25,9 @@ public class SurveyButton : MonoBehaviour
 		SurveyManager.RewardReceivedEvent -= SurveyRewardReceived;
 	}
 	
+	void OnDestroy()
+	{
+		SurveyManager.RewardReceivedEvent -= SurveyRewardReceived;
+	}
+	
 }

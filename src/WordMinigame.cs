@@ -127,10 +127,9 @@ public class WordMinigame : MonoBehaviour{
 
 	private void SetExited(){
 		if(++textSetsPassed >= currentSplitPhrase.Length){
-			// When every set has passed but fewer words were hit, or a wrong word was hit, the
-			// game reports failure. When all hits were correct, MinigameWordHit has already
-			// finished it.
-			if(currentWordNum < textSetsPassed || !isCorrect){
+			// When every set has passed but fewer words were hit, the game reports failure. When
+			// every set was hit, MinigameWordHit has already finished it, right or wrong.
+			if(currentWordNum < textSetsPassed){
 				control.WordMinigameFinished(currentPhrase, false);
 			}
 		}
