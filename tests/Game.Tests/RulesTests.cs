@@ -161,13 +161,16 @@ public class SceneRulesTests
 	}
 
 	[Fact]
-	public void SpecialStraightOfATypeThePoolLacksIsNull()
+	public void SpecialStraightOrFinalTurnOfATypeThePoolLacksIsNull()
 	{
 		RoadSegmentManager manager = new GameObject("segments").AddComponent<RoadSegmentManager>();
 		manager.specialPool = MakePool(RoadSegment.Type.Hole);
 		manager.specialPool.Init(1);
 		Assert.Equal(RoadSegment.Type.Hole, manager.GetSpecialStraight(RoadSegment.Type.Hole).type);
 		Assert.Null(manager.GetSpecialStraight(RoadSegment.Type.Balloon));
+		manager.finalTurnPool = MakePool(RoadSegment.Type.Normal);
+		manager.finalTurnPool.Init(1);
+		Assert.Null(manager.GetFinalTurn(RoadSegment.Type.Hole));
 	}
 }
 
