@@ -222,8 +222,6 @@ namespace Example
 		{
 			ShopPane pane = Make.Add<ShopPane>("ShopPane", ui, 0f, 0f, -0.2f);
 			Make.Button("HideShopAction", pane, 0.5f, 0.88f, 0.15f, 0.15f);
-			Make.Button("SwitchToFirstPageAction", pane, -0.25f, 0.7f, 0.4f);
-			Make.Button("SwitchToSecondPageAction", pane, 0.25f, 0.7f, 0.4f);
 			pane.buttonFlipper = Flipper(pane, 0.7f);
 
 			PowerupPane powerups = Make.Add<PowerupPane>("PowerupPane", pane);
@@ -283,8 +281,13 @@ namespace Example
 			Item(item, priceTiers[0]);
 		}
 
+		/// <summary>
+		/// The pane's two tab buttons and the flipper that marks the chosen one.
+		/// </summary>
 		static ButtonFlipper Flipper(Component pane, float y)
 		{
+			Make.Button("SwitchToFirstPageAction", pane, -0.25f, y, 0.4f);
+			Make.Button("SwitchToSecondPageAction", pane, 0.25f, y, 0.4f);
 			ButtonFlipper flipper = Make.Add<ButtonFlipper>("ButtonFlipper", pane, 0f, y, 0.01f);
 			flipper.firstChosen = Make.Obj("FirstChosen", flipper, -0.25f, 0f);
 			Make.Look(flipper.firstChosen, "TabChosen");
@@ -297,8 +300,6 @@ namespace Example
 		{
 			StatsPane pane = Make.Add<StatsPane>("StatsPane", ui, 0f, 0f, -0.2f);
 			Make.Button("HideStatsAction", pane, 0.5f, 0.88f, 0.15f, 0.15f);
-			Make.Button("SwitchToFirstPageAction", pane, -0.25f, 0.7f, 0.4f);
-			Make.Button("SwitchToSecondPageAction", pane, 0.25f, 0.7f, 0.4f);
 			pane.buttonFlipper = Flipper(pane, 0.7f);
 
 			pane.statsPage = Make.Obj("StatsPage", pane);
@@ -375,8 +376,6 @@ namespace Example
 		{
 			RankingPane pane = Make.Add<RankingPane>("RankingPane", ui, 0f, 0f, -0.2f);
 			Make.Button("HideRankingsAction", pane, 0.5f, 0.88f, 0.15f, 0.15f);
-			Make.Button("SwitchToFirstPageAction", pane, -0.25f, 0.7f, 0.4f);
-			Make.Button("SwitchToSecondPageAction", pane, 0.25f, 0.7f, 0.4f);
 			pane.buttonFlipper = Flipper(pane, 0.7f);
 			pane.firstRanking = Make.Add<Ranking>("ContestRanking", pane);
 			pane.firstRanking.isContest = true;
