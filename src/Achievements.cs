@@ -76,7 +76,7 @@ public static class Achievements
 			}
 			saved.Append('.');
 		}
-		StringBuilderExtensions.RemoveLast(saved);
+		saved.RemoveLast();
 		SecurePrefs.SetString(prefsKey, saved.ToString());
 		PlayerPrefs.Save();
 	}

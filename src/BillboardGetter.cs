@@ -26,7 +26,7 @@ public class BillboardGetter : MonoBehaviour
 	{
 		if (Device.IsConnected() && !waitingForResponse)
 		{
-			global::MonoBehExtensions.StartCoroutine(this, new global::MonoBehExtensions.CoroutineTask(Get));
+			this.StartCoroutine(Get);
 		}
 	}
 
@@ -44,10 +44,10 @@ public class BillboardGetter : MonoBehaviour
 		sendForm.AddField("json", packedRequest);
 		sendForm.AddField("hash", Hasher.HashWWW(packedRequest));
 		WWW www = new WWW("https://game-server.example/api.php/getBillboards", sendForm);
-		global::MonoBehExtensions.Reinvoke(this, new global::MonoBehExtensions.Task(Timeout), 10f);
+		this.Reinvoke(Timeout, 10f);
 		waitingForResponse = true;
 		yield return www;
-		global::MonoBehExtensions.CancelInvoke(this, new global::MonoBehExtensions.Task(Timeout));
+		this.CancelInvoke(Timeout);
 		waitingForResponse = false;
 		if (www.error == null && !string.IsNullOrEmpty(www.text))
 		{
@@ -80,7 +80,7 @@ public class BillboardGetter : MonoBehaviour
 
 	private void Timeout()
 	{
-		global::MonoBehExtensions.StopCoroutine(this, new global::MonoBehExtensions.CoroutineTask(Get));
+		this.StopCoroutine(Get);
 		waitingForResponse = false;
 	}
 }

@@ -10,7 +10,7 @@ public class Coin : PoolItem{
 	private Transform attractor;
 	private float angle;
 	private float step = 0.05f;
-	public static event EventExtensions.EventDelegate<Coin> CoinPickedEvent;
+	public static event EventDelegate<Coin> CoinPickedEvent;
 
 
 	private void Awake(){

@@ -51,7 +51,7 @@ public class Countdown : MonoBehaviour
 
 	void OnEnable ()
 	{
-		MonoBehExtensions.RestartCoroutine(this, PlayRoutine);
+		this.RestartCoroutine(PlayRoutine);
 	}
 
 	IEnumerator PlayRoutine ()

@@ -3,7 +3,7 @@ using EventExtensions;
 
 public class ErrorOverlay : MonoBehaviour, IHardwareBackable
 {
-	public static event EventExtensions.EventDelegate AcceptedEvent;
+	public static event EventDelegate AcceptedEvent;
 	public static ErrorOverlay instance;
 	/// <summary>
 	/// While set, show and hide requests are ignored entirely, including hiding.

@@ -1,8 +1,10 @@
+using EventExtensions;
+
 public class EscapeListener : UnityEngine.MonoBehaviour
 {
     public static bool created;
 
-    public static event EventExtensions.EventDelegate EscapeEvent;
+    public static event EventDelegate EscapeEvent;
 
     public static void Create()
     {
@@ -25,7 +27,7 @@ public class EscapeListener : UnityEngine.MonoBehaviour
     {
         if (UnityEngine.Input.GetKeyDown(UnityEngine.KeyCode.Escape))
         {
-            EventExtensions.EventExtensions.Fire(EscapeEvent);
+            EscapeEvent.Fire();
         }
     }
 }

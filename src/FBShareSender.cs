@@ -48,7 +48,7 @@ public class FBShareSender : MonoBehaviour
 			dictionary.Add("share_id", shareID);
 			dictionary.Add("value", value);
 			packedRequest = MiniJSON.Json.Serialize(dictionary);
-			global::MonoBehExtensions.StartCoroutine(this, new global::MonoBehExtensions.CoroutineTask(SendShare));
+			this.StartCoroutine(SendShare);
 		}
 	}
 
@@ -58,10 +58,10 @@ public class FBShareSender : MonoBehaviour
 		sendForm.AddField("json", packedRequest);
 		sendForm.AddField("hash", Hasher.HashWWW(packedRequest));
 		WWW www = new WWW("https://game-server.example/api.php/share", sendForm);
-		global::MonoBehExtensions.Reinvoke(this, new global::MonoBehExtensions.Task(Timeout), 10f);
+		this.Reinvoke(Timeout, 10f);
 		waitingForResponse = true;
 		yield return www;
-		global::MonoBehExtensions.CancelInvoke(this, new global::MonoBehExtensions.Task(Timeout));
+		this.CancelInvoke(Timeout);
 		waitingForResponse = false;
 		if (www.error == null && !string.IsNullOrEmpty(www.text))
 		{
@@ -111,7 +111,7 @@ public class FBShareSender : MonoBehaviour
 
 	private void Timeout()
 	{
-		global::MonoBehExtensions.StopCoroutine(this, new global::MonoBehExtensions.CoroutineTask(SendShare));
+		this.StopCoroutine(SendShare);
 		waitingForResponse = false;
 		ErrorOverlay.Show("WYSTĄPIŁ BŁĄD.\nSPRÓBUJ PÓŹNIEJ");
 	}

@@ -39,7 +39,7 @@ public class InstallIDChanger : MonoBehaviour
 			dictionary.Add("user_id", userId);
 			dictionary.Add("installation_id", installId);
 			packedRequest = MiniJSON.Json.Serialize(dictionary);
-			global::MonoBehExtensions.StartCoroutine(this, new global::MonoBehExtensions.CoroutineTask(Change));
+			this.StartCoroutine(Change);
 		}
 	}
 
@@ -49,10 +49,10 @@ public class InstallIDChanger : MonoBehaviour
 		sendForm.AddField("json", packedRequest);
 		sendForm.AddField("hash", Hasher.HashWWW(packedRequest));
 		WWW www = new WWW("https://game-server.example/api.php/changeInstallId", sendForm);
-		global::MonoBehExtensions.Reinvoke(this, new global::MonoBehExtensions.Task(Timeout), 10f);
+		this.Reinvoke(Timeout, 10f);
 		waitingForResponse = true;
 		yield return www;
-		global::MonoBehExtensions.CancelInvoke(this, new global::MonoBehExtensions.Task(Timeout));
+		this.CancelInvoke(Timeout);
 		waitingForResponse = false;
 		RequestCompletedEvent.Fire(www.error == null && !string.IsNullOrEmpty(www.text) && IsAccepted(www.text));
 		yield break;
@@ -73,7 +73,7 @@ public class InstallIDChanger : MonoBehaviour
 
 	private void Timeout()
 	{
-		global::MonoBehExtensions.StopCoroutine(this, new global::MonoBehExtensions.CoroutineTask(Change));
+		this.StopCoroutine(Change);
 		waitingForResponse = false;
 		RequestCompletedEvent.Fire(false);
 	}

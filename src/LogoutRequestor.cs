@@ -46,7 +46,7 @@ public class LogoutRequestor : MonoBehaviour
 		else if (!waitingForResponse)
 		{
 			LoadingOverlay.Toggle(true);
-			global::MonoBehExtensions.StartCoroutine(this, new global::MonoBehExtensions.CoroutineTask(Send));
+			this.StartCoroutine(Send);
 		}
 	}
 
@@ -65,10 +65,10 @@ public class LogoutRequestor : MonoBehaviour
 		sendForm.AddField("json", packedRequest);
 		sendForm.AddField("hash", Hasher.HashWWW(packedRequest));
 		WWW www = new WWW("https://game-server.example/api.php/logout", sendForm);
-		global::MonoBehExtensions.Reinvoke(this, new global::MonoBehExtensions.Task(Timeout), 10f);
+		this.Reinvoke(Timeout, 10f);
 		waitingForResponse = true;
 		yield return www;
-		global::MonoBehExtensions.CancelInvoke(this, new global::MonoBehExtensions.Task(Timeout));
+		this.CancelInvoke(Timeout);
 		waitingForResponse = false;
 		LoadingOverlay.Toggle(false);
 		if (www.error == null && !string.IsNullOrEmpty(www.text) && IsLoggedOut(www.text))
@@ -112,7 +112,7 @@ public class LogoutRequestor : MonoBehaviour
 
 	private void Timeout()
 	{
-		global::MonoBehExtensions.StopCoroutine(this, new global::MonoBehExtensions.CoroutineTask(Send));
+		this.StopCoroutine(Send);
 		waitingForResponse = false;
 		LoadingOverlay.Toggle(false);
 		ErrorOverlay.Show("WYSTĄPIŁ BŁĄD.\nSPRÓBUJ PÓŹNIEJ");

@@ -10,8 +10,8 @@ public class MinigameTextSet : PoolItem{
 	private int correctWordIndex;
 	private int wordHitNum;
 	bool hasChosen;
-	public static event EventExtensions.EventDelegate<MinigameTextSet> WordHitEvent;
-	public static event EventExtensions.EventDelegate TextSetExitedEvent;
+	public static event EventDelegate<MinigameTextSet> WordHitEvent;
+	public static event EventDelegate TextSetExitedEvent;
 	/// <summary>
 	/// One shared hash drives every correct-word slide, 20 units along local x.
 	/// </summary>

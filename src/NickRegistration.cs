@@ -83,7 +83,7 @@ public class NickRegistration : MonoBehaviour
 			this.url = url;
 			packedRequest = MiniJSON.Json.Serialize(request);
 			registeringFB = fb;
-			global::MonoBehExtensions.StartCoroutine(this, new global::MonoBehExtensions.CoroutineTask(Register));
+			this.StartCoroutine(Register);
 		}
 	}
 
@@ -93,10 +93,10 @@ public class NickRegistration : MonoBehaviour
 		sendForm.AddField("json", packedRequest);
 		sendForm.AddField("hash", Hasher.HashWWW(packedRequest));
 		WWW www = new WWW(url, sendForm);
-		global::MonoBehExtensions.Reinvoke(this, new global::MonoBehExtensions.Task(Timeout), 10f);
+		this.Reinvoke(Timeout, 10f);
 		waitingForResponse = true;
 		yield return www;
-		global::MonoBehExtensions.CancelInvoke(this, new global::MonoBehExtensions.Task(Timeout));
+		this.CancelInvoke(Timeout);
 		waitingForResponse = false;
 		if (www.error == null && !string.IsNullOrEmpty(www.text))
 		{
@@ -143,7 +143,7 @@ public class NickRegistration : MonoBehaviour
 
 	private void Timeout()
 	{
-		global::MonoBehExtensions.StopCoroutine(this, new global::MonoBehExtensions.CoroutineTask(Register));
+		this.StopCoroutine(Register);
 		waitingForResponse = false;
 		FailEvent.Fire("POTRZEBNE JEST POŁĄCZENIE Z INTERNETEM");
 	}

@@ -4,7 +4,7 @@ using EventExtensions;
 public class Obstacle : PoolItem{
 	public bool canJumpOver;
 	public bool canSlideUnder;
-	public static event EventExtensions.EventDelegate<Obstacle, bool> HitEvent;
+	public static event EventDelegate<Obstacle, bool> HitEvent;
 	public bool canBeEvaded;
 	public Transform hitAnimPlayPoint;
 	public GameObject shadow;

@@ -1,3 +1,5 @@
+using EventExtensions;
+
 public static class Options
 {
 	private const string musicVolumePrefsKey = "OptionsMusicVol";
@@ -25,7 +27,7 @@ public static class Options
 			{
 				musicVolume = value;
 				Save();
-				EventExtensions.EventExtensions.Fire(Options.MusicVolumeChanged);
+				Options.MusicVolumeChanged.Fire();
 			}
 		}
 	}
@@ -42,7 +44,7 @@ public static class Options
 			{
 				soundVolume = value;
 				Save();
-				EventExtensions.EventExtensions.Fire(Options.SoundVolumeChanged);
+				Options.SoundVolumeChanged.Fire();
 			}
 		}
 	}
@@ -59,17 +61,17 @@ public static class Options
 			{
 				steeringWithGyro = value;
 				// Unlike the volume setters, listeners run before the value is saved.
-				EventExtensions.EventExtensions.Fire(Options.SteeringMethodChangedEvent);
+				Options.SteeringMethodChangedEvent.Fire();
 				Save();
 			}
 		}
 	}
 
-	public static event EventExtensions.EventDelegate SteeringMethodChangedEvent;
+	public static event EventDelegate SteeringMethodChangedEvent;
 
-	public static event EventExtensions.EventDelegate MusicVolumeChanged;
+	public static event EventDelegate MusicVolumeChanged;
 
-	public static event EventExtensions.EventDelegate SoundVolumeChanged;
+	public static event EventDelegate SoundVolumeChanged;
 
 	/// <summary>
 	/// Writes all three settings each time, whichever one changed.
@@ -78,7 +80,7 @@ public static class Options
 	{
 		UnityEngine.PlayerPrefs.SetFloat("OptionsMusicVol", musicVolume);
 		UnityEngine.PlayerPrefs.SetFloat("OptionsSoundVol", soundVolume);
-		UnityEngine.PlayerPrefs.SetInt("SteeringMethod", BoolExtensions.ToBit(steeringWithGyro));
+		UnityEngine.PlayerPrefs.SetInt("SteeringMethod", steeringWithGyro.ToBit());
 		UnityEngine.PlayerPrefs.Save();
 	}
 

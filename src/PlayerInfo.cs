@@ -1,4 +1,5 @@
 using UnityEngine;
+using EventExtensions;
 
 /// <summary>
 /// The player's progress: level, coins and outfits, kept in prefs between starts.
@@ -24,7 +25,7 @@ public static class PlayerInfo
 	/// </summary>
 	public static bool[] unlockedOutfits = new bool[System.Enum.GetValues(typeof(CapItemSet.ID)).Length - 1];
 
-	public static event EventExtensions.EventDelegate LevelUpEvent;
+	public static event EventDelegate LevelUpEvent;
 
 	public static int Level
 	{
@@ -92,7 +93,7 @@ public static class PlayerInfo
 		level++;
 		experience = 0;
 		Save();
-		EventExtensions.EventExtensions.Fire(LevelUpEvent);
+		LevelUpEvent.Fire();
 	}
 
 	/// <summary>

@@ -41,12 +41,12 @@ public class Ranking : MonoBehaviour
 		{
 			// Reported on the next frame, as a failed request would be, so the caller has shown its
 			// loading state by then.
-			global::MonoBehExtensions.Reinvoke(this, new global::MonoBehExtensions.Task(NotConnected), 0f);
+			this.Reinvoke(NotConnected, 0f);
 		}
 		else if (!waitingForResponse)
 		{
 			// While a request is running a second one is dropped; the running one reports.
-			global::MonoBehExtensions.StartCoroutine(this, new global::MonoBehExtensions.CoroutineTask(Get));
+			this.StartCoroutine(Get);
 		}
 	}
 
@@ -55,9 +55,9 @@ public class Ranking : MonoBehaviour
 	/// </summary>
 	public void Cancel()
 	{
-		global::MonoBehExtensions.StopCoroutine(this, new global::MonoBehExtensions.CoroutineTask(Get));
-		global::MonoBehExtensions.CancelInvoke(this, new global::MonoBehExtensions.Task(Timeout));
-		global::MonoBehExtensions.CancelInvoke(this, new global::MonoBehExtensions.Task(NotConnected));
+		this.StopCoroutine(Get);
+		this.CancelInvoke(Timeout);
+		this.CancelInvoke(NotConnected);
 		waitingForResponse = false;
 	}
 
@@ -81,10 +81,10 @@ public class Ranking : MonoBehaviour
 		sendForm.AddField("json", packedRequest);
 		sendForm.AddField("hash", Hasher.HashWWW(packedRequest));
 		WWW www = new WWW("https://game-server.example/api.php/getRanking", sendForm);
-		global::MonoBehExtensions.Reinvoke(this, new global::MonoBehExtensions.Task(Timeout), 10f);
+		this.Reinvoke(Timeout, 10f);
 		waitingForResponse = true;
 		yield return www;
-		global::MonoBehExtensions.CancelInvoke(this, new global::MonoBehExtensions.Task(Timeout));
+		this.CancelInvoke(Timeout);
 		waitingForResponse = false;
 		if (www.error == null && !string.IsNullOrEmpty(www.text) && ParseResponse(www.text))
 		{
@@ -127,7 +127,7 @@ public class Ranking : MonoBehaviour
 
 	private void Timeout()
 	{
-		global::MonoBehExtensions.StopCoroutine(this, new global::MonoBehExtensions.CoroutineTask(Get));
+		this.StopCoroutine(Get);
 		waitingForResponse = false;
 		failAction();
 	}

@@ -159,7 +159,7 @@ public class RunHistory : MonoBehaviour
 			SecurePrefs.SetString("Run" + current.Key, current.Value);
 		}
 		// Drops the trailing '.' so splitting the index yields no empty id.
-		StringBuilderExtensions.RemoveLast(stringBuilder);
+		stringBuilder.RemoveLast();
 		SecurePrefs.SetString("SavedRunIDs", stringBuilder.ToString());
 		PlayerPrefs.Save();
 	}
@@ -192,7 +192,7 @@ public class RunHistory : MonoBehaviour
 	{
 		// A pending retry is cancelled so it cannot start a second upload while this one is in
 		// flight.
-		global::MonoBehExtensions.CancelInvoke(this, new global::MonoBehExtensions.Task(TrySending));
+		this.CancelInvoke(TrySending);
 		waitingForResponse = true;
 		string packedRuns = PackRunsForSending();
 		WWWForm sendForm = new WWWForm();
@@ -201,11 +201,11 @@ public class RunHistory : MonoBehaviour
 		WWW www = new WWW("https://game-server.example/api.php/sendRuns", sendForm);
 		// If no reply arrives in 10 seconds, Timeout stops this coroutine and clears
 		// waitingForResponse.
-		global::MonoBehExtensions.Reinvoke(this, new global::MonoBehExtensions.Task(Timeout), 10f);
+		this.Reinvoke(Timeout, 10f);
 		yield return www;
 		if (www.error == null && !string.IsNullOrEmpty(www.text))
 		{
-			global::MonoBehExtensions.CancelInvoke(this, new global::MonoBehExtensions.Task(Timeout));
+			this.CancelInvoke(Timeout);
 			ParseResponse(www.text);
 		}
 		waitingForResponse = false;
@@ -267,7 +267,7 @@ public class RunHistory : MonoBehaviour
 	private void Timeout()
 	{
 		waitingForResponse = false;
-		global::MonoBehExtensions.StopCoroutine(this, new global::MonoBehExtensions.CoroutineTask(SendRuns));
+		this.StopCoroutine(SendRuns);
 	}
 
 	private void TrySending()
@@ -276,13 +276,13 @@ public class RunHistory : MonoBehaviour
 		{
 			if (Device.IsConnected() && !waitingForResponse)
 			{
-				global::MonoBehExtensions.StartCoroutine(this, new global::MonoBehExtensions.CoroutineTask(SendRuns));
-				global::MonoBehExtensions.CancelInvoke(this, new global::MonoBehExtensions.Task(TrySending));
+				this.StartCoroutine(SendRuns);
+				this.CancelInvoke(TrySending);
 			}
 			else
 			{
 				// Offline or busy: retry every 30 seconds; Reinvoke replaces any pending retry.
-				global::MonoBehExtensions.Reinvoke(this, new global::MonoBehExtensions.Task(TrySending), 30f);
+				this.Reinvoke(TrySending, 30f);
 			}
 		}
 	}

@@ -119,11 +119,11 @@ public class ShopHistory : MonoBehaviour
 		sendForm.AddField("json", packedBuys);
 		sendForm.AddField("hash", Hasher.HashWWW(packedBuys));
 		WWW www = new WWW("https://game-server.example/api.php/shop", sendForm);
-		global::MonoBehExtensions.Reinvoke(this, new global::MonoBehExtensions.Task(Timeout), 10f);
+		this.Reinvoke(Timeout, 10f);
 		yield return www;
 		if (www.error == null && !string.IsNullOrEmpty(www.text))
 		{
-			global::MonoBehExtensions.CancelInvoke(this, new global::MonoBehExtensions.Task(Timeout));
+			this.CancelInvoke(Timeout);
 			ParseResponse(www.text);
 		}
 		waitingForResponse = false;
@@ -148,7 +148,7 @@ public class ShopHistory : MonoBehaviour
 
 	private void Timeout()
 	{
-		global::MonoBehExtensions.StopCoroutine(this, new global::MonoBehExtensions.CoroutineTask(SendBuys));
+		this.StopCoroutine(SendBuys);
 		waitingForResponse = false;
 	}
 
@@ -158,13 +158,13 @@ public class ShopHistory : MonoBehaviour
 		{
 			if (Device.IsConnected() && !waitingForResponse)
 			{
-				global::MonoBehExtensions.StartCoroutine(this, new global::MonoBehExtensions.CoroutineTask(SendBuys));
-				global::MonoBehExtensions.CancelInvoke(this, new global::MonoBehExtensions.Task(TrySending));
+				this.StartCoroutine(SendBuys);
+				this.CancelInvoke(TrySending);
 			}
 			else
 			{
 				// Offline or busy: retry every 30 seconds until the purchase report is accepted.
-				global::MonoBehExtensions.Reinvoke(this, new global::MonoBehExtensions.Task(TrySending), 30f);
+				this.Reinvoke(TrySending, 30f);
 			}
 		}
 	}

@@ -212,7 +212,7 @@ public static class Stats
 		{
 			saved.Append((int)stat).Append(':').Append(values[(int)stat]).Append('.');
 		}
-		StringBuilderExtensions.RemoveLast(saved);
+		saved.RemoveLast();
 		SecurePrefs.SetString(prefsKey, saved.ToString());
 		PlayerPrefs.Save();
 	}

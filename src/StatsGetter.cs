@@ -37,13 +37,13 @@ public class StatsGetter : MonoBehaviour
 		sendForm.AddField("hash", Hasher.HashWWW(packedRequest));
 		WWW www = new WWW("https://game-server.example/api.php/getTotalDistance", sendForm);
 		// Timeout reports failure to the listener as well as stopping the request.
-		global::MonoBehExtensions.Reinvoke(this, new global::MonoBehExtensions.Task(Timeout), 10f);
+		this.Reinvoke(Timeout, 10f);
 		waitingForResponse = true;
 		yield return www;
 		if (www.error == null && !string.IsNullOrEmpty(www.text))
 		{
 			ParseResponse(www.text);
-			global::MonoBehExtensions.CancelInvoke(this, new global::MonoBehExtensions.Task(Timeout));
+			this.CancelInvoke(Timeout);
 		}
 		else
 		{
@@ -63,7 +63,7 @@ public class StatsGetter : MonoBehaviour
 
 	private void Timeout()
 	{
-		global::MonoBehExtensions.StopCoroutine(this, new global::MonoBehExtensions.CoroutineTask(Get));
+		this.StopCoroutine(Get);
 		waitingForResponse = false;
 		NotifyListener(false);
 	}
@@ -72,8 +72,8 @@ public class StatsGetter : MonoBehaviour
 	{
 		if (Device.IsConnected() && !waitingForResponse)
 		{
-			global::MonoBehExtensions.StartCoroutine(this, new global::MonoBehExtensions.CoroutineTask(Get));
-			global::MonoBehExtensions.CancelInvoke(this, new global::MonoBehExtensions.Task(TrySending));
+			this.StartCoroutine(Get);
+			this.CancelInvoke(TrySending);
 		}
 		else
 		{

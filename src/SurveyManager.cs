@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using EventExtensions;
 
 public class SurveyManager : MonoBehaviour
 {
@@ -19,7 +20,7 @@ public class SurveyManager : MonoBehaviour
 
 	private SurveyRewardReporter rewardReporter;
 
-	public static event global::EventExtensions.EventDelegate RewardReceivedEvent;
+	public static event EventDelegate RewardReceivedEvent;
 
 	public static void Create()
 	{
@@ -72,13 +73,13 @@ public class SurveyManager : MonoBehaviour
 		sendForm.AddField("json", packedRequest);
 		sendForm.AddField("hash", Hasher.HashWWW(packedRequest));
 		WWW www = new WWW("https://game-server.example/api.php/getUserData", sendForm);
-		global::MonoBehExtensions.Reinvoke(this, new global::MonoBehExtensions.Task(Timeout), 10f);
+		this.Reinvoke(Timeout, 10f);
 		waitingForResponse = true;
 		yield return www;
 		if (www.error == null && !string.IsNullOrEmpty(www.text))
 		{
 			ParseResponse(www.text);
-			global::MonoBehExtensions.CancelInvoke(this, new global::MonoBehExtensions.Task(Timeout));
+			this.CancelInvoke(Timeout);
 		}
 		waitingForResponse = false;
 		yield return null;
@@ -94,7 +95,7 @@ public class SurveyManager : MonoBehaviour
 
 	private void Timeout()
 	{
-		global::MonoBehExtensions.StopCoroutine(this, new global::MonoBehExtensions.CoroutineTask(Get));
+		this.StopCoroutine(Get);
 		waitingForResponse = false;
 	}
 
@@ -102,8 +103,8 @@ public class SurveyManager : MonoBehaviour
 	{
 		if (Device.IsConnected() && !waitingForResponse)
 		{
-			global::MonoBehExtensions.StartCoroutine(this, new global::MonoBehExtensions.CoroutineTask(Get));
-			global::MonoBehExtensions.CancelInvoke(this, new global::MonoBehExtensions.Task(TrySending));
+			this.StartCoroutine(Get);
+			this.CancelInvoke(TrySending);
 		}
 	}
 
@@ -205,7 +206,7 @@ public class SurveyManager : MonoBehaviour
 		// The flag is set before the coins are added so later checks skip this reward.
 		SurveyManager.hasReceivedRewardForSurvey = true;
 		PlayerInfo.Coins += 1000;
-		global::EventExtensions.EventExtensions.Fire(SurveyManager.RewardReceivedEvent);
+		SurveyManager.RewardReceivedEvent.Fire();
 		this.CreateRewardPopup();
 		this.Save();
 	}

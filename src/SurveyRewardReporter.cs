@@ -22,13 +22,13 @@ public class SurveyRewardReporter : MonoBehaviour
 		sendForm.AddField("json", packedRequest);
 		sendForm.AddField("hash", Hasher.HashWWW(packedRequest));
 		WWW www = new WWW("https://game-server.example/api.php/recFormAward", sendForm);
-		global::MonoBehExtensions.Reinvoke(this, new global::MonoBehExtensions.Task(Timeout), 10f);
+		this.Reinvoke(Timeout, 10f);
 		waitingForResponse = true;
 		yield return www;
 		if (www.error == null && !string.IsNullOrEmpty(www.text))
 		{
 			ParseResponse(www.text);
-			global::MonoBehExtensions.CancelInvoke(this, new global::MonoBehExtensions.Task(Timeout));
+			this.CancelInvoke(Timeout);
 		}
 		else
 		{
@@ -50,7 +50,7 @@ public class SurveyRewardReporter : MonoBehaviour
 
 	private void Timeout()
 	{
-		global::MonoBehExtensions.StopCoroutine(this, new global::MonoBehExtensions.CoroutineTask(Get));
+		this.StopCoroutine(Get);
 		waitingForResponse = false;
 		NotifyListener(false);
 	}
@@ -59,8 +59,8 @@ public class SurveyRewardReporter : MonoBehaviour
 	{
 		if (Device.IsConnected() && !waitingForResponse)
 		{
-			global::MonoBehExtensions.StartCoroutine(this, new global::MonoBehExtensions.CoroutineTask(Get));
-			global::MonoBehExtensions.CancelInvoke(this, new global::MonoBehExtensions.Task(TrySending));
+			this.StartCoroutine(Get);
+			this.CancelInvoke(TrySending);
 		}
 		else
 		{

@@ -1,4 +1,5 @@
 using UnityEngine;
+using EventExtensions;
 
 /// <summary>
 /// The player's account on the game server, kept in prefs between starts.
@@ -33,7 +34,7 @@ public static class User
 		}
 	}
 
-	public static event EventExtensions.EventDelegate LoggedIntoFB;
+	public static event EventDelegate LoggedIntoFB;
 
 	public static bool WantsAutoPost
 	{
@@ -82,7 +83,7 @@ public static class User
 		Save();
 		if (fb)
 		{
-			EventExtensions.EventExtensions.Fire(LoggedIntoFB);
+			LoggedIntoFB.Fire();
 		}
 	}
 
