@@ -78,9 +78,9 @@ public static class Options
 	/// </summary>
 	public static void Save()
 	{
-		UnityEngine.PlayerPrefs.SetFloat("OptionsMusicVol", musicVolume);
-		UnityEngine.PlayerPrefs.SetFloat("OptionsSoundVol", soundVolume);
-		UnityEngine.PlayerPrefs.SetInt("SteeringMethod", steeringWithGyro.ToBit());
+		UnityEngine.PlayerPrefs.SetFloat(musicVolumePrefsKey, musicVolume);
+		UnityEngine.PlayerPrefs.SetFloat(soundVolumePrefsKey, soundVolume);
+		UnityEngine.PlayerPrefs.SetInt(steeringMethodPrefsKey, steeringWithGyro.ToBit());
 		UnityEngine.PlayerPrefs.Save();
 	}
 
@@ -89,11 +89,11 @@ public static class Options
 		try
 		{
 			// Stored volumes are clamped to 0..1, but the setters accept any value unchecked.
-			musicVolume = UnityEngine.Mathf.Clamp01(UnityEngine.PlayerPrefs.GetFloat("OptionsMusicVol", 0.75f));
-			soundVolume = UnityEngine.Mathf.Clamp01(UnityEngine.PlayerPrefs.GetFloat("OptionsSoundVol", 0.75f));
+			musicVolume = UnityEngine.Mathf.Clamp01(UnityEngine.PlayerPrefs.GetFloat(musicVolumePrefsKey, 0.75f));
+			soundVolume = UnityEngine.Mathf.Clamp01(UnityEngine.PlayerPrefs.GetFloat(soundVolumePrefsKey, 0.75f));
 			// Gyro steering is restored only if saved as 1 and the device has a gyroscope or
 			// accelerometer.
-			steeringWithGyro = ((UnityEngine.PlayerPrefs.GetInt("SteeringMethod", 0) == 1 && (UnityEngine.SystemInfo.supportsGyroscope || UnityEngine.SystemInfo.supportsAccelerometer)) ? true : false);
+			steeringWithGyro = ((UnityEngine.PlayerPrefs.GetInt(steeringMethodPrefsKey, 0) == 1 && (UnityEngine.SystemInfo.supportsGyroscope || UnityEngine.SystemInfo.supportsAccelerometer)) ? true : false);
 		}
 		catch (System.Exception)
 		{

@@ -131,14 +131,14 @@ public class RunData
 	public System.Collections.Generic.Dictionary<string, object> MakeDictionary()
 	{
 		System.Collections.Generic.Dictionary<string, object> result = new System.Collections.Generic.Dictionary<string, object>(5);
-		result.Add("date", id);
-		result.Add("distance", Distance);
-		result.Add("coins", Coins);
-		result.Add("points", Points);
-		result.Add("is_new_record", isNewRecord);
-		result.Add("is_auto_post", hasAutoPost);
-		result.Add("outlook", outlook);
-		result.Add("achievements", achievements);
+		result.Add(idDictKey, id);
+		result.Add(distanceDictKey, Distance);
+		result.Add(coinsDictKey, Coins);
+		result.Add(pointsDictKey, Points);
+		result.Add(newRecordDictKey, isNewRecord);
+		result.Add(autoPostDictKey, hasAutoPost);
+		result.Add(outlookDictKey, outlook);
+		result.Add(achievementsDictKey, achievements);
 		System.Collections.Generic.Dictionary<string, object> powers = new System.Collections.Generic.Dictionary<string, object>();
 		// Only power-ups with a nonzero count are sent, keyed by their array index as a string;
 		// usedPowers must not be null.
@@ -149,12 +149,12 @@ public class RunData
 				powers.Add(i.ToString(), usedPowers[i]);
 			}
 		}
-		result.Add("power_ups", powers);
-		result.Add("jumps", jumps);
-		result.Add("slides", slides);
-		result.Add("won_minigames", minigamesWon);
-		result.Add("time", time);
-		result.Add("finger_distance", fingerDistance);
+		result.Add(usedPowersDictKey, powers);
+		result.Add(jumpsDictKey, jumps);
+		result.Add(slidesDictKey, slides);
+		result.Add(minigamesDictKey, minigamesWon);
+		result.Add(timeDictKey, time);
+		result.Add(fingerDistanceDictKey, fingerDistance);
 		return result;
 	}
 

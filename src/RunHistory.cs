@@ -71,7 +71,7 @@ public class RunHistory : MonoBehaviour
 
 	private void LoadSavedIds()
 	{
-		string savedIds = SecurePrefs.GetString("SavedRunIDs");
+		string savedIds = SecurePrefs.GetString(savedIDsPrefsName);
 		if (!string.IsNullOrEmpty(savedIds))
 		{
 			// Ids are stored as one '.'-joined string; a duplicate id in it throws from Add and
@@ -160,7 +160,7 @@ public class RunHistory : MonoBehaviour
 		}
 		// Drops the trailing '.' so splitting the index yields no empty id.
 		stringBuilder.RemoveLast();
-		SecurePrefs.SetString("SavedRunIDs", stringBuilder.ToString());
+		SecurePrefs.SetString(savedIDsPrefsName, stringBuilder.ToString());
 		PlayerPrefs.Save();
 	}
 

@@ -92,17 +92,17 @@ public class ShopHistory : MonoBehaviour
 		Dictionary<string, object> shopItems = new Dictionary<string, object>();
 		// Keys are the ItemID numbers as strings and values are current levels or counts, not
 		// deltas.
-		shopItems.Add(1.ToString(), Powerups.ExtraLives);
-		shopItems.Add(2.ToString(), PlayerInfo.Level);
-		shopItems.Add(11.ToString(), Powerups.MagnetLevel);
-		shopItems.Add(12.ToString(), Powerups.TurboLevel);
-		shopItems.Add(13.ToString(), Powerups.ExtraTimeLevel);
-		shopItems.Add(14.ToString(), Powerups.DoubleCoinsLevel);
+		shopItems.Add(((int)ItemID.ExtraLife).ToString(), Powerups.ExtraLives);
+		shopItems.Add(((int)ItemID.LevelUp).ToString(), PlayerInfo.Level);
+		shopItems.Add(((int)ItemID.UpgradeMagnet).ToString(), Powerups.MagnetLevel);
+		shopItems.Add(((int)ItemID.UpgradeTurbo).ToString(), Powerups.TurboLevel);
+		shopItems.Add(((int)ItemID.UpgradeExtraTime).ToString(), Powerups.ExtraTimeLevel);
+		shopItems.Add(((int)ItemID.UpgradeDoubleCoins).ToString(), Powerups.DoubleCoinsLevel);
 		for (int i = 0; i < PlayerInfo.unlockedOutfits.Length; i++)
 		{
 			// Outfits map to ids from 101 upward: index 0 is "101", index 3 is "104", each sent as
 			// 0 or 1.
-			shopItems.Add((100 + i + 1).ToString(), PlayerInfo.unlockedOutfits[i].ToBit());
+			shopItems.Add(((int)ItemID.Outfit + i + 1).ToString(), PlayerInfo.unlockedOutfits[i].ToBit());
 		}
 		Dictionary<string, object> data = new Dictionary<string, object>();
 		data.Add("shop_items", shopItems);
@@ -171,12 +171,12 @@ public class ShopHistory : MonoBehaviour
 
 	public static void Load()
 	{
-		ShopHistory.starsSpent = PlayerPrefs.GetInt("SavedShopItems", 0);
+		ShopHistory.starsSpent = PlayerPrefs.GetInt(savedShopStatusPrefsName, 0);
 	}
 
 	public static void Save()
 	{
-		PlayerPrefs.SetInt("SavedShopItems", ShopHistory.starsSpent);
+		PlayerPrefs.SetInt(savedShopStatusPrefsName, ShopHistory.starsSpent);
 	}
 
 	public static void Reset()

@@ -104,7 +104,7 @@ public class StatsGetter : MonoBehaviour
 				if (data.ContainsKey("contestsWon"))
 				{
 					// Stat slot 80 receives the contest win count when the server supplies it.
-					Stats.SetStatValue(80, System.Convert.ToInt32((data["contestsWon"])));
+					Stats.SetStatValue((int)Stats.Stat.ContestsWon, System.Convert.ToInt32((data["contestsWon"])));
 				}
 			}
 			else
