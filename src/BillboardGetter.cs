@@ -53,7 +53,6 @@ public class BillboardGetter : MonoBehaviour
 		{
 			ParseResponse(www.text);
 		}
-		yield break;
 	}
 
 	private void ParseResponse(string response)

@@ -1,3 +1,5 @@
+using UnityEngine;
+
 public static class Device
 {
 	private static ScreenRatio screenAspect = ScreenRatio.RatioUnset;
@@ -48,7 +50,7 @@ public static class Device
 	{
 		// The ratio is long side over short side, so portrait and landscape give the same value;
 		// 1920x1080 gives 1.78 either way.
-		screenAspectRaw = (UnityEngine.Screen.width > UnityEngine.Screen.height) ? ((float)UnityEngine.Screen.width / (float)UnityEngine.Screen.height) : ((float)UnityEngine.Screen.height / (float)UnityEngine.Screen.width);
+		screenAspectRaw = (Screen.width > Screen.height) ? ((float)Screen.width / Screen.height) : ((float)Screen.height / Screen.width);
 		// Always in (0, 1]; 1.78 gives about 0.56.
 		uiRange = 1f / screenAspectRaw;
 		screenAspect = ScreenRatio.RatioUnset;
@@ -76,11 +78,11 @@ public static class Device
 
 	public static bool IsConnected()
 	{
-		return UnityEngine.Application.internetReachability != UnityEngine.NetworkReachability.NotReachable;
+		return Application.internetReachability != NetworkReachability.NotReachable;
 	}
 
 	public static bool SupportsShadows()
 	{
-		return UnityEngine.SystemInfo.supportsShadows;
+		return SystemInfo.supportsShadows;
 	}
 }

@@ -1,6 +1,7 @@
 using EventExtensions;
+using UnityEngine;
 
-public class EscapeListener : UnityEngine.MonoBehaviour
+public class EscapeListener : MonoBehaviour
 {
     public static bool created;
 
@@ -9,9 +10,9 @@ public class EscapeListener : UnityEngine.MonoBehaviour
     public static void Create()
     {
         // Skipped on iOS, and the created flag keeps repeat calls from adding a second listener.
-        if (!created && UnityEngine.Application.platform != UnityEngine.RuntimePlatform.IPhonePlayer)
+        if (!created && Application.platform != RuntimePlatform.IPhonePlayer)
         {
-            new UnityEngine.GameObject("EscapeListener")
+            new GameObject("EscapeListener")
             {
                 // Parenting under the persistent anchor keeps the listener alive across scene
                 // loads.
@@ -25,7 +26,7 @@ public class EscapeListener : UnityEngine.MonoBehaviour
 
     private void Update()
     {
-        if (UnityEngine.Input.GetKeyDown(UnityEngine.KeyCode.Escape))
+        if (Input.GetKeyDown(KeyCode.Escape))
         {
             EscapeEvent.Fire();
         }

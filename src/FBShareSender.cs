@@ -71,7 +71,6 @@ public class FBShareSender : MonoBehaviour
 		{
 			ErrorOverlay.ShowNoNet();
 		}
-		yield break;
 	}
 
 	private void ParseResponse(string response)

@@ -57,7 +57,6 @@ public class FBTokenChanger : MonoBehaviour
 		this.CancelInvoke(Timeout);
 		waitingForResponse = false;
 		RequestCompletedEvent.Fire(www.error == null && !string.IsNullOrEmpty(www.text) && IsAccepted(www.text));
-		yield break;
 	}
 
 	private bool IsAccepted(string response)

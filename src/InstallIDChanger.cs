@@ -55,7 +55,6 @@ public class InstallIDChanger : MonoBehaviour
 		this.CancelInvoke(Timeout);
 		waitingForResponse = false;
 		RequestCompletedEvent.Fire(www.error == null && !string.IsNullOrEmpty(www.text) && IsAccepted(www.text));
-		yield break;
 	}
 
 	private bool IsAccepted(string response)

@@ -79,7 +79,6 @@ public class LogoutRequestor : MonoBehaviour
 		{
 			ErrorOverlay.Show("WYSTĄPIŁ BŁĄD.\nSPRÓBUJ PÓŹNIEJ");
 		}
-		yield break;
 	}
 
 	/// <summary>

@@ -106,7 +106,6 @@ public class NickRegistration : MonoBehaviour
 		{
 			FailEvent.Fire("POTRZEBNE JEST POŁĄCZENIE Z INTERNETEM");
 		}
-		yield break;
 	}
 
 	private void ParseResponse(string response)

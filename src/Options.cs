@@ -1,4 +1,5 @@
 using EventExtensions;
+using UnityEngine;
 
 public static class Options
 {
@@ -27,7 +28,7 @@ public static class Options
 			{
 				musicVolume = value;
 				Save();
-				Options.MusicVolumeChanged.Fire();
+				MusicVolumeChanged.Fire();
 			}
 		}
 	}
@@ -44,7 +45,7 @@ public static class Options
 			{
 				soundVolume = value;
 				Save();
-				Options.SoundVolumeChanged.Fire();
+				SoundVolumeChanged.Fire();
 			}
 		}
 	}
@@ -61,7 +62,7 @@ public static class Options
 			{
 				steeringWithGyro = value;
 				// Unlike the volume setters, listeners run before the value is saved.
-				Options.SteeringMethodChangedEvent.Fire();
+				SteeringMethodChangedEvent.Fire();
 				Save();
 			}
 		}
@@ -78,10 +79,10 @@ public static class Options
 	/// </summary>
 	public static void Save()
 	{
-		UnityEngine.PlayerPrefs.SetFloat(musicVolumePrefsKey, musicVolume);
-		UnityEngine.PlayerPrefs.SetFloat(soundVolumePrefsKey, soundVolume);
-		UnityEngine.PlayerPrefs.SetInt(steeringMethodPrefsKey, steeringWithGyro.ToBit());
-		UnityEngine.PlayerPrefs.Save();
+		PlayerPrefs.SetFloat(musicVolumePrefsKey, musicVolume);
+		PlayerPrefs.SetFloat(soundVolumePrefsKey, soundVolume);
+		PlayerPrefs.SetInt(steeringMethodPrefsKey, steeringWithGyro.ToBit());
+		PlayerPrefs.Save();
 	}
 
 	public static void Load()
@@ -89,11 +90,11 @@ public static class Options
 		try
 		{
 			// Stored volumes are clamped to 0..1, but the setters accept any value unchecked.
-			musicVolume = UnityEngine.Mathf.Clamp01(UnityEngine.PlayerPrefs.GetFloat(musicVolumePrefsKey, 0.75f));
-			soundVolume = UnityEngine.Mathf.Clamp01(UnityEngine.PlayerPrefs.GetFloat(soundVolumePrefsKey, 0.75f));
+			musicVolume = Mathf.Clamp01(PlayerPrefs.GetFloat(musicVolumePrefsKey, 0.75f));
+			soundVolume = Mathf.Clamp01(PlayerPrefs.GetFloat(soundVolumePrefsKey, 0.75f));
 			// Gyro steering is restored only if saved as 1 and the device has a gyroscope or
 			// accelerometer.
-			steeringWithGyro = ((UnityEngine.PlayerPrefs.GetInt(steeringMethodPrefsKey, 0) == 1 && (UnityEngine.SystemInfo.supportsGyroscope || UnityEngine.SystemInfo.supportsAccelerometer)) ? true : false);
+			steeringWithGyro = PlayerPrefs.GetInt(steeringMethodPrefsKey, 0) == 1 && (SystemInfo.supportsGyroscope || SystemInfo.supportsAccelerometer);
 		}
 		catch (System.Exception)
 		{

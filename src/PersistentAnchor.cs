@@ -1,9 +1,11 @@
+using UnityEngine;
+
 public static class PersistentAnchor
 {
-	private static UnityEngine.Transform anchor;
+	private static Transform anchor;
 	private static bool created = false;
 
-	public static UnityEngine.Transform Get()
+	public static Transform Get()
 	{
 		if (!created)
 		{
@@ -19,8 +21,8 @@ public static class PersistentAnchor
 	{
 		if (!created)
 		{
-			anchor = new UnityEngine.GameObject("PersistentAnchor").transform;
-			UnityEngine.Object.DontDestroyOnLoad(anchor);
+			anchor = new GameObject("PersistentAnchor").transform;
+			Object.DontDestroyOnLoad(anchor);
 			created = true;
 		}
 	}

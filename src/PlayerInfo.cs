@@ -127,16 +127,14 @@ public static class PlayerInfo
 		{
 			outfits.Append(unlocked.ToBitString());
 		}
-		SecurePrefs.SetString(prefsKey, string.Join(".", new string[]
-		{
+		SecurePrefs.SetString(prefsKey, string.Join(".",
 			level.ToString(),
 			experience.ToString(),
 			coins.ToString(),
 			((int)usedItemSet).ToString(),
 			tutorialCompleted.ToBitString(),
 			comicShownValue.ToBitString(),
-			outfits.ToString()
-		}));
+			outfits.ToString()));
 		PlayerPrefs.Save();
 	}
 

@@ -319,14 +319,12 @@ public static class Powerups
 	/// </summary>
 	static void Save()
 	{
-		SecurePrefs.SetString(prefsKey, string.Join(".", new string[]
-		{
+		SecurePrefs.SetString(prefsKey, string.Join(".",
 			turboLevel.ToString(),
 			magnetLevel.ToString(),
 			extraTimeLevel.ToString(),
 			doubleCoinsLevel.ToString(),
-			extraLives.ToString()
-		}));
+			extraLives.ToString()));
 		PlayerPrefs.Save();
 	}
 

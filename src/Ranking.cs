@@ -94,7 +94,6 @@ public class Ranking : MonoBehaviour
 		{
 			failAction();
 		}
-		yield break;
 	}
 
 	private bool ParseResponse(string response)

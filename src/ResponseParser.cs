@@ -1,10 +1,12 @@
+using System.Collections.Generic;
+
 public static class ResponseParser
 {
-	public static System.Collections.Generic.Dictionary<string, object> Parse(string response)
+	public static Dictionary<string, object> Parse(string response)
 	{
 		// The response is an envelope {"json": string, "hash": string}; anything that is not a
 		// JSON object is rejected here.
-		System.Collections.Generic.Dictionary<string, object> body = MiniJSON.Json.Deserialize(response) as System.Collections.Generic.Dictionary<string, object>;
+		Dictionary<string, object> body = MiniJSON.Json.Deserialize(response) as Dictionary<string, object>;
 		if (body == null)
 		{
 			throw new System.Exception("Malformed body");
@@ -17,7 +19,7 @@ public static class ResponseParser
 		{
 			throw new System.Exception("Malformed data");
 		}
-		System.Collections.Generic.Dictionary<string, object> content = MiniJSON.Json.Deserialize(body["json"] as string) as System.Collections.Generic.Dictionary<string, object>;
+		Dictionary<string, object> content = MiniJSON.Json.Deserialize(body["json"] as string) as Dictionary<string, object>;
 		int status = System.Convert.ToInt32(content["status"]);
 		// Status 0 means the server refused the request; callers treat every exception here as a
 		// failed response.
@@ -25,6 +27,6 @@ public static class ResponseParser
 		{
 			throw new System.Exception("Error status");
 		}
-		return content["data"] as System.Collections.Generic.Dictionary<string, object>;
+		return content["data"] as Dictionary<string, object>;
 	}
 }

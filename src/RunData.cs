@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 public class RunData
 {
 	private const string idDictKey = "date";
@@ -38,7 +40,7 @@ public class RunData
 
 	private int outlook;
 
-	private System.Collections.Generic.List<int> achievements;
+	private List<int> achievements;
 
 	private int[] usedPowers;
 
@@ -98,7 +100,7 @@ public class RunData
 		}
 	}
 
-	public RunData(int coins, int distance, int outlook, System.Collections.Generic.List<int> achievements, int[] usedPowers, bool isNewRecord, bool hasAutoPost, int fingerDistance, int slides, int jumps, int minigamesWon, int time)
+	public RunData(int coins, int distance, int outlook, List<int> achievements, int[] usedPowers, bool isNewRecord, bool hasAutoPost, int fingerDistance, int slides, int jumps, int minigamesWon, int time)
 	{
 		// The id is the UTC time to the second, so two runs built within the same second share an
 		// id and the later one overwrites the earlier in RunHistory.
@@ -128,9 +130,9 @@ public class RunData
 		id = utcNow.Year.ToString() + utcNow.Month.ToString().PadLeft(2, '0') + utcNow.Day.ToString().PadLeft(2, '0') + utcNow.Hour.ToString().PadLeft(2, '0') + utcNow.Minute.ToString().PadLeft(2, '0') + utcNow.Second.ToString().PadLeft(2, '0');
 	}
 
-	public System.Collections.Generic.Dictionary<string, object> MakeDictionary()
+	public Dictionary<string, object> MakeDictionary()
 	{
-		System.Collections.Generic.Dictionary<string, object> result = new System.Collections.Generic.Dictionary<string, object>(5);
+		Dictionary<string, object> result = new Dictionary<string, object>(5);
 		result.Add(idDictKey, id);
 		result.Add(distanceDictKey, Distance);
 		result.Add(coinsDictKey, Coins);
@@ -139,7 +141,7 @@ public class RunData
 		result.Add(autoPostDictKey, hasAutoPost);
 		result.Add(outlookDictKey, outlook);
 		result.Add(achievementsDictKey, achievements);
-		System.Collections.Generic.Dictionary<string, object> powers = new System.Collections.Generic.Dictionary<string, object>();
+		Dictionary<string, object> powers = new Dictionary<string, object>();
 		// Only power-ups with a nonzero count are sent, keyed by their array index as a string;
 		// usedPowers must not be null.
 		for (int i = 0; i < usedPowers.Length; i++)

@@ -45,11 +45,11 @@ public class RunHistory : MonoBehaviour
 	public static void LateInit()
 	{
 		isLoading = false;
-		if (RunHistory.errorWhileLoading)
+		if (errorWhileLoading)
 		{
 			LogoutRequestor.LogoutSucceeded();
 			GameController.instance.RestartGame(false);
-			RunHistory.errorWhileLoading = false;
+			errorWhileLoading = false;
 		}
 	}
 
@@ -76,14 +76,10 @@ public class RunHistory : MonoBehaviour
 		{
 			// Ids are stored as one '.'-joined string; a duplicate id in it throws from Add and
 			// drops to the catch in Start.
-			string[] ids = savedIds.Split(new char[]
-			{
-				'.'
-			});
+			string[] ids = savedIds.Split('.');
 			for (int i = 0; i < ids.Length; i++)
 			{
-				string key = ids[i];
-				runDatas.Add(key, string.Empty);
+				runDatas.Add(ids[i], string.Empty);
 			}
 		}
 	}
@@ -133,9 +129,9 @@ public class RunHistory : MonoBehaviour
 
 	private void RemoveRuns(List<string> ids)
 	{
-		foreach (string current in ids)
+		foreach (string id in ids)
 		{
-			RemoveRun(current);
+			RemoveRun(id);
 		}
 		Save();
 	}
@@ -153,10 +149,10 @@ public class RunHistory : MonoBehaviour
 	private void Save()
 	{
 		StringBuilder stringBuilder = new StringBuilder();
-		foreach (KeyValuePair<string, string> current in runDatas)
+		foreach (KeyValuePair<string, string> run in runDatas)
 		{
-			stringBuilder.Append(current.Key).Append('.');
-			SecurePrefs.SetString("Run" + current.Key, current.Value);
+			stringBuilder.Append(run.Key).Append('.');
+			SecurePrefs.SetString("Run" + run.Key, run.Value);
 		}
 		// Drops the trailing '.' so splitting the index yields no empty id.
 		stringBuilder.RemoveLast();
@@ -210,7 +206,6 @@ public class RunHistory : MonoBehaviour
 		}
 		waitingForResponse = false;
 		yield return null;
-		yield break;
 	}
 
 	private void ParseResponse(string response)
@@ -220,7 +215,7 @@ public class RunHistory : MonoBehaviour
 			Dictionary<string, object> dictionary = ResponseParser.Parse(response);
 			// Only runs whose ids the server echoes back are deleted locally; the rest stay for
 			// the next attempt.
-			List<string> ids = (dictionary["run_ids"] as List<object>).Cast<string>().ToList<string>();
+			List<string> ids = (dictionary["run_ids"] as List<object>).Cast<string>().ToList();
 			RemoveRuns(ids);
 			TrySending();
 		}
@@ -247,14 +242,14 @@ public class RunHistory : MonoBehaviour
 				// LateInit acts on it.
 				if (data.ContainsKey("install_id_correct") && System.Convert.ToInt32(data["install_id_correct"]) == 0)
 				{
-					if (!RunHistory.isLoading)
+					if (!isLoading)
 					{
 						GameController.instance.RestartGame(false);
 						LogoutRequestor.LogoutSucceeded();
 					}
 					else
 					{
-						RunHistory.errorWhileLoading = true;
+						errorWhileLoading = true;
 					}
 				}
 			}

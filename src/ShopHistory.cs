@@ -32,19 +32,19 @@ public class ShopHistory : MonoBehaviour
 	{
 		get
 		{
-			return ShopHistory.starsSpent;
+			return starsSpent;
 		}
 		set
 		{
-			ShopHistory.starsSpent = value;
+			starsSpent = value;
 			// Every change is written to prefs at once; Load reads it back under the same key.
-			ShopHistory.Save();
+			Save();
 		}
 	}
 
 	public static void Create()
 	{
-		if (!ShopHistory.created)
+		if (!created)
 		{
 			new GameObject("ShopHistory")
 			{
@@ -53,13 +53,13 @@ public class ShopHistory : MonoBehaviour
 					parent = PersistentAnchor.Get()
 				}
 			}.AddComponent<ShopHistory>().Init();
-			ShopHistory.created = true;
+			created = true;
 		}
 	}
 
 	private void Init()
 	{
-		ShopHistory.instance = this;
+		instance = this;
 	}
 
 	private void Start()
@@ -69,14 +69,14 @@ public class ShopHistory : MonoBehaviour
 	/// <summary>
 	/// Only the flag is recorded; the full shop state is read fresh in PackBuysForSending.
 	/// </summary>
-	public static void ItemPurchased(ShopHistory.ItemID id, int num)
+	public static void ItemPurchased(ItemID id, int num)
 	{
-		ShopHistory.hasBoughtAnything = true;
+		hasBoughtAnything = true;
 	}
 
 	public static void PurchasingFinished()
 	{
-		ShopHistory.instance.FinalizePurchases();
+		instance.FinalizePurchases();
 	}
 
 	private void FinalizePurchases()
@@ -128,7 +128,6 @@ public class ShopHistory : MonoBehaviour
 		}
 		waitingForResponse = false;
 		yield return null;
-		yield break;
 	}
 
 	private void ParseResponse(string response)
@@ -154,7 +153,7 @@ public class ShopHistory : MonoBehaviour
 
 	private void TrySending()
 	{
-		if (User.IsRegistered() && ShopHistory.hasBoughtAnything)
+		if (User.IsRegistered() && hasBoughtAnything)
 		{
 			if (Device.IsConnected() && !waitingForResponse)
 			{
@@ -171,17 +170,17 @@ public class ShopHistory : MonoBehaviour
 
 	public static void Load()
 	{
-		ShopHistory.starsSpent = PlayerPrefs.GetInt(savedShopStatusPrefsName, 0);
+		starsSpent = PlayerPrefs.GetInt(savedShopStatusPrefsName, 0);
 	}
 
 	public static void Save()
 	{
-		PlayerPrefs.SetInt(savedShopStatusPrefsName, ShopHistory.starsSpent);
+		PlayerPrefs.SetInt(savedShopStatusPrefsName, starsSpent);
 	}
 
 	public static void Reset()
 	{
-		ShopHistory.instance.StopAllCoroutines();
-		ShopHistory.instance.CancelInvoke();
+		instance.StopAllCoroutines();
+		instance.CancelInvoke();
 	}
 }

@@ -15,10 +15,10 @@ public class StatsGetter : MonoBehaviour
 
 	public static void Create()
 	{
-		if (!StatsGetter.created)
+		if (!created)
 		{
-			StatsGetter.instance = CreationHelper.SpawnScriptInstance<StatsGetter>();
-			StatsGetter.created = true;
+			instance = CreationHelper.SpawnScriptInstance<StatsGetter>();
+			created = true;
 		}
 	}
 
@@ -26,7 +26,7 @@ public class StatsGetter : MonoBehaviour
 	{
 		// A new call replaces any waiting callback, so only the latest caller is notified.
 		StatsGetter.completionAction = completionAction;
-		StatsGetter.instance.TrySending();
+		instance.TrySending();
 	}
 
 	private IEnumerator Get()
@@ -51,7 +51,6 @@ public class StatsGetter : MonoBehaviour
 		}
 		waitingForResponse = false;
 		yield return null;
-		yield break;
 	}
 
 	private string CreateRequest()
@@ -100,11 +99,11 @@ public class StatsGetter : MonoBehaviour
 			if (status == 1)
 			{
 				Dictionary<string, object> data = content["data"] as Dictionary<string, object>;
-				Stats.TotalDistanceByAllPlayers = (data["totalDistance"] as string);
+				Stats.TotalDistanceByAllPlayers = data["totalDistance"] as string;
 				if (data.ContainsKey("contestsWon"))
 				{
 					// Stat slot 80 receives the contest win count when the server supplies it.
-					Stats.SetStatValue((int)Stats.Stat.ContestsWon, System.Convert.ToInt32((data["contestsWon"])));
+					Stats.SetStatValue((int)Stats.Stat.ContestsWon, System.Convert.ToInt32(data["contestsWon"]));
 				}
 			}
 			else
@@ -121,11 +120,11 @@ public class StatsGetter : MonoBehaviour
 
 	private void NotifyListener(bool completedSuccessfully)
 	{
-		if (StatsGetter.completionAction != null)
+		if (completionAction != null)
 		{
-			StatsGetter.completionAction(completedSuccessfully);
+			completionAction(completedSuccessfully);
 			// The callback is cleared after one call so a late timeout cannot fire it twice.
-			StatsGetter.completionAction = null;
+			completionAction = null;
 		}
 	}
 }

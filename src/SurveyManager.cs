@@ -24,21 +24,21 @@ public class SurveyManager : MonoBehaviour
 
 	public static void Create()
 	{
-		if (!SurveyManager.created)
+		if (!created)
 		{
-			SurveyManager.instance = CreationHelper.SpawnScriptInstance<SurveyManager>();
-			SurveyManager.instance.CreateRewardReporter();
-			SurveyManager.instance.Load();
-			SurveyManager.created = true;
+			instance = CreationHelper.SpawnScriptInstance<SurveyManager>();
+			instance.CreateRewardReporter();
+			instance.Load();
+			created = true;
 		}
 	}
 
 	private void Start()
 	{
 		// A survey filled in earlier but not yet rewarded is checked again at startup.
-		if (!SurveyManager.hasReceivedRewardForSurvey && SurveyManager.hasCompletedSurvey)
+		if (!hasReceivedRewardForSurvey && hasCompletedSurvey)
 		{
-			SurveyManager.CheckForRewards();
+			CheckForRewards();
 		}
 	}
 
@@ -47,23 +47,23 @@ public class SurveyManager : MonoBehaviour
 		Application.OpenURL("https://game-server.example/index/recform?user_id=" + User.ID);
 		// Completion is recorded when the form is opened, before anything is submitted; the
 		// server's recform_sent replaces it in ParseResponse.
-		SurveyManager.hasCompletedSurvey = true;
-		SurveyManager.instance.Save();
+		hasCompletedSurvey = true;
+		instance.Save();
 	}
 
 	public static void CheckForRewards()
 	{
-		SurveyManager.instance.TrySending();
+		instance.TrySending();
 	}
 
 	public static bool ShouldShowButton()
 	{
-		return !SurveyManager.hasReceivedRewardForSurvey;
+		return !hasReceivedRewardForSurvey;
 	}
 
 	private void CreateRewardReporter()
 	{
-		this.rewardReporter = CreationHelper.SpawnScriptInstance<SurveyRewardReporter>(base.transform);
+		rewardReporter = CreationHelper.SpawnScriptInstance<SurveyRewardReporter>(transform);
 	}
 
 	private IEnumerator Get()
@@ -83,7 +83,6 @@ public class SurveyManager : MonoBehaviour
 		}
 		waitingForResponse = false;
 		yield return null;
-		yield break;
 	}
 
 	private string CreateRequest()
@@ -128,14 +127,14 @@ public class SurveyManager : MonoBehaviour
 				{
 					// These fields arrive as numeric strings; any value above 0 counts as true.
 					int sent = int.Parse(data["recform_sent"] as string);
-					SurveyManager.hasCompletedSurvey = (sent > 0);
+					hasCompletedSurvey = (sent > 0);
 				}
 				if (data.ContainsKey("recform_awarded"))
 				{
 					int awarded = int.Parse(data["recform_awarded"] as string);
-					SurveyManager.hasReceivedRewardForSurvey = (awarded > 0);
+					hasReceivedRewardForSurvey = (awarded > 0);
 				}
-				this.CheckForAction();
+				CheckForAction();
 			}
 			else
 			{
@@ -151,15 +150,15 @@ public class SurveyManager : MonoBehaviour
 	{
 		// Completed but not awarded: the award is reported to the server first, and coins are
 		// granted only once it confirms.
-		if (SurveyManager.hasCompletedSurvey && !SurveyManager.hasReceivedRewardForSurvey)
+		if (hasCompletedSurvey && !hasReceivedRewardForSurvey)
 		{
-			this.rewardReporter.ReportReward(new Action<bool>(this.RewardReported));
+			rewardReporter.ReportReward(RewardReported);
 		}
-		else if (SurveyManager.hasCompletedSurvey && SurveyManager.hasReceivedRewardForSurvey)
+		else if (hasCompletedSurvey && hasReceivedRewardForSurvey)
 		{
 			// Completed and already awarded by the server grants the reward here too, with no
 			// guard against a reward already given in this session.
-			this.GiveReward();
+			GiveReward();
 		}
 	}
 
@@ -167,13 +166,13 @@ public class SurveyManager : MonoBehaviour
 	{
 		if (reportedSuccessfully)
 		{
-			this.GiveReward();
+			GiveReward();
 		}
 	}
 
 	public void Save()
 	{
-		SecurePrefs.SetString("SurveyStatus", SurveyManager.hasCompletedSurvey.ToBitString() + SurveyManager.hasReceivedRewardForSurvey.ToBitString());
+		SecurePrefs.SetString("SurveyStatus", hasCompletedSurvey.ToBitString() + hasReceivedRewardForSurvey.ToBitString());
 		PlayerPrefs.Save();
 	}
 
@@ -185,15 +184,15 @@ public class SurveyManager : MonoBehaviour
 		{
 			if (status.Length == 2)
 			{
-				SurveyManager.hasCompletedSurvey = (status[0] == '1');
-				SurveyManager.hasReceivedRewardForSurvey = (status[1] == '1');
+				hasCompletedSurvey = (status[0] == '1');
+				hasReceivedRewardForSurvey = (status[1] == '1');
 			}
 			else
 			{
 				// A stored value of the wrong length is treated as already rewarded, so the reward
 				// cannot be claimed from a damaged entry.
-				SurveyManager.hasReceivedRewardForSurvey = true;
-				SurveyManager.hasCompletedSurvey = true;
+				hasReceivedRewardForSurvey = true;
+				hasCompletedSurvey = true;
 			}
 		}
 		catch (System.Exception)
@@ -204,11 +203,11 @@ public class SurveyManager : MonoBehaviour
 	private void GiveReward()
 	{
 		// The flag is set before the coins are added so later checks skip this reward.
-		SurveyManager.hasReceivedRewardForSurvey = true;
+		hasReceivedRewardForSurvey = true;
 		PlayerInfo.Coins += 1000;
-		SurveyManager.RewardReceivedEvent.Fire();
-		this.CreateRewardPopup();
-		this.Save();
+		RewardReceivedEvent.Fire();
+		CreateRewardPopup();
+		Save();
 	}
 
 	private void CreateRewardPopup()
@@ -224,9 +223,9 @@ public class SurveyManager : MonoBehaviour
 	{
 		// On resume from pause, the reward is checked again, since the survey is filled in outside
 		// the app.
-		if (!pauseStatus && !SurveyManager.hasReceivedRewardForSurvey && SurveyManager.hasCompletedSurvey)
+		if (!pauseStatus && !hasReceivedRewardForSurvey && hasCompletedSurvey)
 		{
-			SurveyManager.CheckForRewards();
+			CheckForRewards();
 		}
 	}
 }

@@ -36,7 +36,6 @@ public class SurveyRewardReporter : MonoBehaviour
 		}
 		waitingForResponse = false;
 		yield return null;
-		yield break;
 	}
 
 	private string CreateRequest()
