@@ -25,7 +25,7 @@ public class Cap : MonoBehaviour {
 	/// Integer parameter the animator transitions read; 0 selects the run cycle, other values
 	/// select one-shot clips.
 	/// </summary>
-	private readonly int id = Animator.StringToHash("anim_num");
+	private readonly int animNumId = Animator.StringToHash("anim_num");
 	private readonly int timescaleCurveId = Animator.StringToHash("Timescale");
 
 	private readonly int runId = Animator.StringToHash("Base Layer.run_cycle");
@@ -132,7 +132,7 @@ public class Cap : MonoBehaviour {
 		animator.runtimeAnimatorController = baseAnimatorController;
 
 		currentAnim = 0;
-		animator.SetInteger(id, currentAnim);
+		animator.SetInteger(animNumId, currentAnim);
 
         audioControl.PlayCap();
 
@@ -165,7 +165,7 @@ public class Cap : MonoBehaviour {
 				currentAnimId = rightTurnId;
 			}
 
-			animator.SetInteger(id, currentAnim);
+			animator.SetInteger(animNumId, currentAnim);
 			// Resets the parameter to 0 once the animator has entered the turn clip, so the clip
 			// plays once instead of retriggering.
 			this.StartCoroutine(ResetAnimAfterTransition);
@@ -187,7 +187,7 @@ public class Cap : MonoBehaviour {
 				currentAnimId = rightTurnFinishId;
 			}
 
-			animator.SetInteger(id, currentAnim);
+			animator.SetInteger(animNumId, currentAnim);
 			// Waits until the finish clip is entered and then left before returning to Running.
 			this.StartCoroutine(FinishAnimAfterTransition);
 		}
@@ -207,7 +207,7 @@ public class Cap : MonoBehaviour {
 			
 			currentState = State.Sliding;
 			currentAnim = 30;
-			animator.SetInteger(id, currentAnim);
+			animator.SetInteger(animNumId, currentAnim);
 			// Returns to Running after half a second unless something else cancels or reschedules
 			// the call.
 			this.Reinvoke(AnimFinished, 0.5f);
@@ -243,7 +243,7 @@ public class Cap : MonoBehaviour {
 			// Toggles the flag and uses its new value, so consecutive jumps alternate between
 			// codes 10 and 11.
 			currentAnim = (alternateJump = !alternateJump) ? 10 : 11;
-			animator.SetInteger(id, currentAnim);
+			animator.SetInteger(animNumId, currentAnim);
 			this.Reinvoke(AnimFinished, 0.5f);
 			this.StartCoroutine(JumpAnim);
 
@@ -289,7 +289,7 @@ public class Cap : MonoBehaviour {
 			currentState = State.SpecialJumping;
 
 			currentAnim = 12;
-			animator.SetInteger(id, currentAnim);
+			animator.SetInteger(animNumId, currentAnim);
 
 			currentAnimId = spinAnimId;
 		}
@@ -320,7 +320,7 @@ public class Cap : MonoBehaviour {
 		// Code 5 starts the turbo clip; LoopRocketAfterStart switches to the loop code 51 once it
 		// begins.
 		currentAnim = 5;
-		animator.SetInteger(id, currentAnim);
+		animator.SetInteger(animNumId, currentAnim);
 
 		this.StartCoroutine(LoopRocketAfterStart);
 
@@ -342,7 +342,7 @@ public class Cap : MonoBehaviour {
 	public void FinishRocket()
 	{
 		currentAnim = 52;
-		animator.SetInteger(id, currentAnim);
+		animator.SetInteger(animNumId, currentAnim);
 		this.Reinvoke(AnimFinished, 0.5f);
 
 		cameraAnimation.Play("CameraForRocketFinish");
@@ -356,7 +356,7 @@ public class Cap : MonoBehaviour {
 		currentState = State.Running;
 		currentAnim = 0;
 		currentAnimId = runId;
-		animator.SetInteger(id, currentAnim);
+		animator.SetInteger(animNumId, currentAnim);
 	}
 
 	public void SwitchToMinigameMode()
@@ -458,7 +458,7 @@ public class Cap : MonoBehaviour {
 			ChangePositionBy(-1f);
 		}
 
-		animator.SetInteger(id, currentAnim);
+		animator.SetInteger(animNumId, currentAnim);
 		// The short 0.1 s delay keeps the evade a brief twitch before running resumes.
 		this.Reinvoke(AnimFinished, 0.1f);
 	}
@@ -489,7 +489,7 @@ public class Cap : MonoBehaviour {
 		// Started before the parameter is set; the coroutine polls the next frame, so the order
 		// does not matter.
 		this.StartCoroutine(ResetAnimAfterTransition);
-		animator.SetInteger(id, currentAnim);
+		animator.SetInteger(animNumId, currentAnim);
 
 		tf.SetLocalEulerY(0);
 		iTween.ShakeRotation(cameraAnchor, iTween.Hash("amount", new Vector3(5f, 5f, 0f), "time", 0.5f, "islocal", true));
@@ -508,7 +508,7 @@ public class Cap : MonoBehaviour {
 		currentAnim = 8;
 		currentAnimId = obstacleTripId;
 		this.StartCoroutine(ResetAnimAfterTransition);
-		animator.SetInteger(id, currentAnim);
+		animator.SetInteger(animNumId, currentAnim);
 
 		tf.SetLocalEulerY(0);
 		if (atPoint != null)
@@ -529,7 +529,7 @@ public class Cap : MonoBehaviour {
 		currentAnim = 6;
 		currentAnimId = tripAnimId;
 		this.StartCoroutine(ResetAnimAfterTransition);
-		animator.SetInteger(id, currentAnim);
+		animator.SetInteger(animNumId, currentAnim);
 
 		tf.SetLocalEulerY(0);
 		iTween.PunchRotation(cameraAnchor, iTween.Hash("amount", new Vector3(10f, 0f, 0f), "time", 1f, "islocal", true));
@@ -650,7 +650,7 @@ public class Cap : MonoBehaviour {
 		}
 		
 		currentAnim = 0;
-		animator.SetInteger(id, currentAnim);
+		animator.SetInteger(animNumId, currentAnim);
 		
 		// Starts above any curve value so the first frame cannot count as a rise.
 		float lastTownSpeed = 2f;
@@ -659,10 +659,10 @@ public class Cap : MonoBehaviour {
 		{
 			// Holds the parameter at 0 while the spin plays, so a code set meanwhile cannot chain
 			// another clip.
-			if (animator.GetInteger(id) != 0)
+			if (animator.GetInteger(animNumId) != 0)
 			{
 				currentAnim = 0;
-				animator.SetInteger(id, currentAnim);
+				animator.SetInteger(animNumId, currentAnim);
 			}
 
 			currentTownSpeed = animator.GetFloat(timescaleCurveId);
@@ -704,7 +704,7 @@ public class Cap : MonoBehaviour {
 		}
 		
 		currentAnim = 0;
-		animator.SetInteger(id, currentAnim);
+		animator.SetInteger(animNumId, currentAnim);
 		
 		// Ends at the animation event or when the clip ends, whichever comes first, so the
 		// time-stop order always runs.
@@ -793,7 +793,7 @@ public class Cap : MonoBehaviour {
 		}
 		
 		currentAnim = 51;
-		animator.SetInteger(id, currentAnim);
+		animator.SetInteger(animNumId, currentAnim);
 		yield return null;
 	}
 
@@ -806,7 +806,7 @@ public class Cap : MonoBehaviour {
 		
 		currentAnim = 0;
 		currentAnimId = runId;
-		animator.SetInteger(id, currentAnim);
+		animator.SetInteger(animNumId, currentAnim);
 	}
 
 	IEnumerator FinishAnimAfterTransition()
@@ -817,7 +817,7 @@ public class Cap : MonoBehaviour {
 		}
 		
 		currentAnim = 0;
-		animator.SetInteger(id, currentAnim);
+		animator.SetInteger(animNumId, currentAnim);
 		
 		while (animator.GetCurrentAnimatorStateInfo(0).nameHash == currentAnimId)
 		{

@@ -17,8 +17,8 @@ public class CapLossStars : MonoBehaviour {
 	/// </summary>
 	void Update()
 	{
-		Vector3 headTransform = headBone.position;
-		tf.position = new Vector3(headTransform.x, headTransform.y + height, headTransform.z);
+		Vector3 headPosition = headBone.position;
+		tf.position = new Vector3(headPosition.x, headPosition.y + height, headPosition.z);
 	}
 
 	public void Toggle(bool enable)

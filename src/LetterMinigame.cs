@@ -21,14 +21,14 @@ public class LetterMinigame : MonoBehaviour{
 	}
 
 	public void StartNewPhrase(){
-		int num;
+		int index;
 		// Picks a phrase different from the last one. With a phraseCount of 1 after the first
 		// phrase, this loop never ends.
 		do
-			num = UnityEngine.Random.Range(0, phraseCount);
-		while(num == phraseNum);
-		textToComplete = PhraseFilesManager.GetLetterMinigamePhrase(num);
-		phraseNum = num;
+			index = UnityEngine.Random.Range(0, phraseCount);
+		while(index == phraseNum);
+		textToComplete = PhraseFilesManager.GetLetterMinigamePhrase(index);
+		phraseNum = index;
 		progress = 0;
 		uiBar.SetNewPhrase(textToComplete);
 		LetterMaterialManager.SetFor(GetNextChar());

@@ -145,9 +145,9 @@ public class TownBuilder : MonoBehaviour
 	{
 		RoadSegment segment = special;
 
-		for(int num = 0; num < SectionLength(special.type); num++)
+		for(int segmentNum = 0; segmentNum < SectionLength(special.type); segmentNum++)
 		{
-			if(num > 0)
+			if(segmentNum > 0)
 			{
 				segment = segmentManager.GetStraight();
 			}
@@ -156,11 +156,11 @@ public class TownBuilder : MonoBehaviour
 
 			if(special.type == RoadSegment.Type.Hole)
 			{
-				itemSpawner.SpawnForHole(segment.transform, num, special.type);
+				itemSpawner.SpawnForHole(segment.transform, segmentNum, special.type);
 			}
 			else
 			{
-				itemSpawner.SpawnForBalloon(segment.transform, num);
+				itemSpawner.SpawnForBalloon(segment.transform, segmentNum);
 			}
 		}
 

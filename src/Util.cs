@@ -19,10 +19,10 @@ public static class ArrayExtensions
 		{
 			// i + 1 is needed because Range excludes its upper bound, so index i may stay in
 			// place.
-			int num = UnityEngine.Random.Range(0, i + 1);
+			int j = UnityEngine.Random.Range(0, i + 1);
 			T t = array[i];
-			array[i] = array[num];
-			array[num] = t;
+			array[i] = array[j];
+			array[j] = t;
 		}
 		return array;
 	}

@@ -48,12 +48,12 @@ public class WordMinigame : MonoBehaviour{
 		// Stores the previous phrase so the reroll avoids repeating it, which needs at least two
 		// phrases.
 		lastPhraseIndex = currentPhraseIndex;
-		int num;
+		int index;
 		do
-			num = Random.Range(0, phrases.Length);
-		while(num == lastPhraseIndex);
-		currentPhraseIndex = num;
-		currentPhrase = phrases[num];
+			index = Random.Range(0, phrases.Length);
+		while(index == lastPhraseIndex);
+		currentPhraseIndex = index;
+		currentPhrase = phrases[index];
 		currentSplitPhrase = currentPhrase.Split(separators);
 		currentWordNum = 0;
 		textSetsPassed = 0;
