@@ -9,7 +9,7 @@ public class Godray : PoolItem{
 
 	private void SetForQuality(){
 		// Godrays are hidden entirely at low quality.
-		gameObject.SetActive(!(QualityManager.currentLevel == QualityManager.Level.Low));
+		gameObject.SetActive(QualityManager.currentLevel != QualityManager.Level.Low);
 	}
 
 	private void OnDestroy(){

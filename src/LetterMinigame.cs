@@ -44,7 +44,7 @@ public class LetterMinigame : MonoBehaviour{
 			  textToComplete[progress] == '\n' ||
 			  textToComplete[progress] == ',' ||
 			  textToComplete[progress] == '.' ||
-			  textToComplete[progress] == "'"[0] ));
+			  textToComplete[progress] == '\'' ));
 		if(progress < textToComplete.Length){ // textToComplete.Length is set to zero when the coin comes too early and the next minigame has yet started
 			LetterMaterialManager.SetFor(GetNextChar());
 			uiBar.SetProgress(progress);

@@ -29,7 +29,7 @@ public class Obstacle : PoolItem{
 	public void SetForQuality(){
 		// Obstacles without a shadow are skipped.
 		if(shadow){
-			shadow.SetActive(!(QualityManager.currentLevel == QualityManager.Level.Low));
+			shadow.SetActive(QualityManager.currentLevel != QualityManager.Level.Low);
 		}
 	}
 

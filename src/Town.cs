@@ -29,7 +29,7 @@ public class Town : MonoBehaviour
 		baseSpeed = speed;
 		actualSpeed = speed;
 		enabled = false;
-		MoveBy = new MoveDelegate(this.MoveForward);
+		MoveBy = MoveForward;
 
 		if(PlayerInfo.tutorialCompleted)
 		{
@@ -124,19 +124,19 @@ public class Town : MonoBehaviour
 		{
 			case Direction.Forward:
 				Rotate(0.0f);
-				MoveBy = new MoveDelegate(MoveForward);
+				MoveBy = MoveForward;
 				break;
 			case Direction.Backward:
 				Rotate(180.0f);
-				MoveBy = new MoveDelegate(MoveBackward);
+				MoveBy = MoveBackward;
 				break;
 			case Direction.Left:
 				Rotate(90.0f);
-				MoveBy = new MoveDelegate(MoveLeft);
+				MoveBy = MoveLeft;
 				break;
 			case Direction.Right:
 				Rotate(-90.0f);
-				MoveBy = new MoveDelegate(MoveRight);
+				MoveBy = MoveRight;
 				break;
 		}
 
@@ -237,7 +237,7 @@ public class Town : MonoBehaviour
 		// is still running.
 		iTween.Stop(gameObject);
 		currentDirection = Direction.Forward;
-		MoveBy = new MoveDelegate(MoveForward);
+		MoveBy = MoveForward;
 		townParent.SetEulerY(0.0f);
 		town.SetLocalEulerY(0.0f);
 	}

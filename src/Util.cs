@@ -65,16 +65,16 @@ public static class BoolExtensions
 {
 	public static string ToYesNoString(this bool boolean)
 	{
-		return (!boolean) ? "NO" : "YES";
+		return boolean ? "YES" : "NO";
 	}
 
 	public static string ToBitString(this bool boolean)
 	{
-		return (!boolean) ? "0" : "1";
+		return boolean ? "1" : "0";
 	}
 
 	public static int ToBit(this bool boolean)
 	{
-		return (!boolean) ? 0 : 1;
+		return boolean ? 1 : 0;
 	}
 }
