@@ -12,14 +12,8 @@ public class EscapeListener : MonoBehaviour
         // Skipped on iOS, and the created flag keeps repeat calls from adding a second listener.
         if (!created && Application.platform != RuntimePlatform.IPhonePlayer)
         {
-            new GameObject("EscapeListener")
-            {
-                // Parenting under the persistent anchor keeps the listener alive across scene
-                // loads.
-                transform = {
-                    parent = PersistentAnchor.Get()
-                }
-            }.AddComponent<EscapeListener>();
+            // Parenting under the persistent anchor keeps the listener alive across scene loads.
+            CreationHelper.SpawnScriptInstance<EscapeListener>();
             created = true;
         }
     }

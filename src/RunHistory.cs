@@ -27,13 +27,7 @@ public class RunHistory : MonoBehaviour
 		{
 			// The object is parented under PersistentAnchor so it lives across scene loads;
 			// created guards against a second instance.
-			instance = new GameObject("RunHistory")
-			{
-				transform = 
-				{
-					parent = PersistentAnchor.Get()
-				}
-			}.AddComponent<RunHistory>();
+			instance = CreationHelper.SpawnScriptInstance<RunHistory>();
 			created = true;
 		}
 	}

@@ -46,13 +46,7 @@ public class ShopHistory : MonoBehaviour
 	{
 		if (!created)
 		{
-			new GameObject("ShopHistory")
-			{
-				transform = 
-				{
-					parent = PersistentAnchor.Get()
-				}
-			}.AddComponent<ShopHistory>().Init();
+			CreationHelper.SpawnScriptInstance<ShopHistory>().Init();
 			created = true;
 		}
 	}
