@@ -41,9 +41,7 @@ public class Rating : MonoBehaviour, IHardwareBackable
 		// leaves the store without rating.
 		Save(2);
 
-		string url = string.Empty;
-
-		url = "market://details?id=" + appBundle;
+		string url = "market://details?id=" + appBundle;
 
 		if (!string.IsNullOrEmpty(url))
 		{
