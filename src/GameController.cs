@@ -570,7 +570,7 @@ public class GameController : MonoBehaviour, IHardwareBackable
 		dust.Stop();
 		// Cancels every pending Invoke on this component, including record checks and delayed
 		// vulnerability, so nothing from the old run fires in the new one.
-		base.CancelInvoke();
+		CancelInvoke();
 
 		ErrorOverlay.suppressErrors = false;
 	}
