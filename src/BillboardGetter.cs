@@ -32,9 +32,9 @@ public class BillboardGetter : MonoBehaviour
 
 	private string CreateRequest()
 	{
-		Dictionary<string, object> dictionary = new Dictionary<string, object>();
-		dictionary.Add("user_id", User.ID);
-		return MiniJSON.Json.Serialize(dictionary);
+		Dictionary<string, object> request = new Dictionary<string, object>();
+		request.Add("user_id", User.ID);
+		return MiniJSON.Json.Serialize(request);
 	}
 
 	private IEnumerator Get()

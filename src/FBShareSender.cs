@@ -42,12 +42,12 @@ public class FBShareSender : MonoBehaviour
 		}
 		else if (!waitingForResponse)
 		{
-			Dictionary<string, object> dictionary = new Dictionary<string, object>();
-			dictionary.Add("user_id", User.ID);
-			dictionary.Add("installation_id", User.InstallID);
-			dictionary.Add("share_id", shareID);
-			dictionary.Add("value", value);
-			packedRequest = MiniJSON.Json.Serialize(dictionary);
+			Dictionary<string, object> request = new Dictionary<string, object>();
+			request.Add("user_id", User.ID);
+			request.Add("installation_id", User.InstallID);
+			request.Add("share_id", shareID);
+			request.Add("value", value);
+			packedRequest = MiniJSON.Json.Serialize(request);
 			this.StartCoroutine(SendShare);
 		}
 	}

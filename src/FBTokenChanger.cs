@@ -34,11 +34,11 @@ public class FBTokenChanger : MonoBehaviour
 	{
 		if (Device.IsConnected() && !waitingForResponse)
 		{
-			Dictionary<string, object> dictionary = new Dictionary<string, object>();
-			dictionary.Add("user_id", User.ID);
-			dictionary.Add("installation_id", User.InstallID);
-			dictionary.Add("fb_token", token);
-			packedRequest = MiniJSON.Json.Serialize(dictionary);
+			Dictionary<string, object> request = new Dictionary<string, object>();
+			request.Add("user_id", User.ID);
+			request.Add("installation_id", User.InstallID);
+			request.Add("fb_token", token);
+			packedRequest = MiniJSON.Json.Serialize(request);
 			this.StartCoroutine(Change);
 			return true;
 		}

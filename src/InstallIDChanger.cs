@@ -35,10 +35,10 @@ public class InstallIDChanger : MonoBehaviour
 		else if (!waitingForResponse)
 		{
 			// While a request is running a second one is dropped; the running one reports.
-			Dictionary<string, object> dictionary = new Dictionary<string, object>();
-			dictionary.Add("user_id", userId);
-			dictionary.Add("installation_id", installId);
-			packedRequest = MiniJSON.Json.Serialize(dictionary);
+			Dictionary<string, object> request = new Dictionary<string, object>();
+			request.Add("user_id", userId);
+			request.Add("installation_id", installId);
+			packedRequest = MiniJSON.Json.Serialize(request);
 			this.StartCoroutine(Change);
 		}
 	}

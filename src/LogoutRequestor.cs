@@ -52,10 +52,10 @@ public class LogoutRequestor : MonoBehaviour
 
 	private string CreateRequest()
 	{
-		Dictionary<string, object> dictionary = new Dictionary<string, object>();
-		dictionary.Add("user_id", User.ID);
-		dictionary.Add("installation_id", User.InstallID);
-		return MiniJSON.Json.Serialize(dictionary);
+		Dictionary<string, object> request = new Dictionary<string, object>();
+		request.Add("user_id", User.ID);
+		request.Add("installation_id", User.InstallID);
+		return MiniJSON.Json.Serialize(request);
 	}
 
 	private IEnumerator Send()

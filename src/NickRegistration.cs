@@ -40,20 +40,20 @@ public class NickRegistration : MonoBehaviour
 
 	public void RegisterNick(string nick)
 	{
-		Dictionary<string, object> dictionary = new Dictionary<string, object>();
-		dictionary.Add("nick", nick);
-		TrySending("https://game-server.example/api.php/registerNick", dictionary, false);
+		Dictionary<string, object> request = new Dictionary<string, object>();
+		request.Add("nick", nick);
+		TrySending("https://game-server.example/api.php/registerNick", request, false);
 	}
 
 	public void RegisterFB(string mail, string token)
 	{
 		// A player already registered with a nick sends the account, so Facebook is added to it.
-		Dictionary<string, object> dictionary = new Dictionary<string, object>();
-		dictionary.Add("user_id", User.ID);
-		dictionary.Add("installation_id", User.InstallID);
-		dictionary.Add("mail", mail);
-		dictionary.Add("fb_token", token);
-		TrySending("https://game-server.example/api.php/registerFB", dictionary, true);
+		Dictionary<string, object> request = new Dictionary<string, object>();
+		request.Add("user_id", User.ID);
+		request.Add("installation_id", User.InstallID);
+		request.Add("mail", mail);
+		request.Add("fb_token", token);
+		TrySending("https://game-server.example/api.php/registerFB", request, true);
 	}
 
 	public void AcceptPendingData()

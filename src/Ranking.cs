@@ -68,10 +68,10 @@ public class Ranking : MonoBehaviour
 
 	private string CreateRequest()
 	{
-		Dictionary<string, object> dictionary = new Dictionary<string, object>();
-		dictionary.Add("user_id", User.ID);
-		dictionary.Add("contest", isContest.ToBit());
-		return MiniJSON.Json.Serialize(dictionary);
+		Dictionary<string, object> request = new Dictionary<string, object>();
+		request.Add("user_id", User.ID);
+		request.Add("contest", isContest.ToBit());
+		return MiniJSON.Json.Serialize(request);
 	}
 
 	private IEnumerator Get()

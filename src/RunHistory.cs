@@ -94,7 +94,7 @@ public class RunHistory : MonoBehaviour
 				missingIds.Add(id);
 			}
 		}
-		// Ids listed without a stored run body are removed after the loop because the dictionary
+		// Ids listed without a stored run body are removed after the loop because the request
 		// cannot change while its keys are enumerated.
 		foreach (string missingId in missingIds)
 		{
@@ -161,9 +161,9 @@ public class RunHistory : MonoBehaviour
 
 	private string PackRunsForSending()
 	{
-		Dictionary<string, object> dictionary = new Dictionary<string, object>();
-		dictionary.Add("user_id", User.ID);
-		dictionary.Add("installation_id", User.InstallID);
+		Dictionary<string, object> request = new Dictionary<string, object>();
+		request.Add("user_id", User.ID);
+		request.Add("installation_id", User.InstallID);
 		Dictionary<string, object> runs = new Dictionary<string, object>();
 		Dictionary<string, string>.Enumerator enumerator = runDatas.GetEnumerator();
 		// At most 10 runs go per request; ParseResponse calls TrySending again after removing the
@@ -174,8 +174,8 @@ public class RunHistory : MonoBehaviour
 			// escaped string.
 			runs.Add("run_" + enumerator.Current.Key, MiniJSON.Json.Deserialize(enumerator.Current.Value));
 		}
-		dictionary.Add("data", runs);
-		return MiniJSON.Json.Serialize(dictionary);
+		request.Add("data", runs);
+		return MiniJSON.Json.Serialize(request);
 	}
 
 	private IEnumerator SendRuns()
@@ -206,10 +206,10 @@ public class RunHistory : MonoBehaviour
 	{
 		try
 		{
-			Dictionary<string, object> dictionary = ResponseParser.Parse(response);
+			Dictionary<string, object> data = ResponseParser.Parse(response);
 			// Only runs whose ids the server echoes back are deleted locally; the rest stay for
 			// the next attempt.
-			List<string> ids = (dictionary["run_ids"] as List<object>).Cast<string>().ToList();
+			List<string> ids = (data["run_ids"] as List<object>).Cast<string>().ToList();
 			RemoveRuns(ids);
 			TrySending();
 		}

@@ -80,9 +80,9 @@ public class ShopHistory : MonoBehaviour
 
 	private string PackBuysForSending()
 	{
-		Dictionary<string, object> dictionary = new Dictionary<string, object>();
-		dictionary.Add("user_id", User.ID);
-		dictionary.Add("installation_id", User.InstallID);
+		Dictionary<string, object> request = new Dictionary<string, object>();
+		request.Add("user_id", User.ID);
+		request.Add("installation_id", User.InstallID);
 		Dictionary<string, object> shopItems = new Dictionary<string, object>();
 		// Keys are the ItemID numbers as strings and values are current levels or counts, not
 		// deltas.
@@ -101,8 +101,8 @@ public class ShopHistory : MonoBehaviour
 		Dictionary<string, object> data = new Dictionary<string, object>();
 		data.Add("shop_items", shopItems);
 		data.Add("stars_spent", StarsSpent);
-		dictionary.Add("data", data);
-		return MiniJSON.Json.Serialize(dictionary);
+		request.Add("data", data);
+		return MiniJSON.Json.Serialize(request);
 	}
 
 	private IEnumerator SendBuys()

@@ -55,9 +55,9 @@ public class StatsGetter : MonoBehaviour
 
 	private string CreateRequest()
 	{
-		Dictionary<string, object> dictionary = new Dictionary<string, object>();
-		dictionary.Add("user_id", User.ID);
-		return MiniJSON.Json.Serialize(dictionary);
+		Dictionary<string, object> request = new Dictionary<string, object>();
+		request.Add("user_id", User.ID);
+		return MiniJSON.Json.Serialize(request);
 	}
 
 	private void Timeout()

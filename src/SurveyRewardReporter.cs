@@ -40,11 +40,11 @@ public class SurveyRewardReporter : MonoBehaviour
 
 	private string CreateRequest()
 	{
-		Dictionary<string, object> dictionary = new Dictionary<string, object>();
-		dictionary.Add("user_id", User.ID);
+		Dictionary<string, object> request = new Dictionary<string, object>();
+		request.Add("user_id", User.ID);
 		// Tells the server to mark the survey reward as given for this user.
-		dictionary.Add("recform_awarded", 1);
-		return MiniJSON.Json.Serialize(dictionary);
+		request.Add("recform_awarded", 1);
+		return MiniJSON.Json.Serialize(request);
 	}
 
 	private void Timeout()
